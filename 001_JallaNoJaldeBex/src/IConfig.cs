@@ -1,0 +1,9 @@
+namespace JallaNo.JaldeBex.Components
+{
+    public interface IConfig
+    {
+        void Load();
+        void Save();
+        void Generate();
+    }
+}

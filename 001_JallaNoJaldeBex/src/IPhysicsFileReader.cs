@@ -1,0 +1,9 @@
+using PhysicsEngine.Files;
+
+namespace LantaNo.PhysicsEngine.Files
+{
+    public interface IPhysicsFileReader
+    {
+        Bodydef ReadPhysicsConfig(string file);
+    }
+}

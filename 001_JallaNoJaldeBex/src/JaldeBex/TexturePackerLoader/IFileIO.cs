@@ -1,0 +1,9 @@
+using System;
+
+namespace JaldeBex.TexturePackerLoader
+{
+    public interface IFileIO
+    {
+        String[] ReadAllLines(String filePath);
+    }
+}

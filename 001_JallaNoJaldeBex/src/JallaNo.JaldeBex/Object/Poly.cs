@@ -1,0 +1,10 @@
+using System;
+using System.Collections.Generic;
+
+namespace JallaNo.JaldeBex.Object
+{
+    public class Poly
+    {
+        public List<Point> Points { get; set; }
+    }
+}

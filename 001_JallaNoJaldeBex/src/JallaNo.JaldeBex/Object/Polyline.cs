@@ -1,0 +1,8 @@
+using System;
+
+namespace JallaNo.JaldeBex.Object
+{
+    public class Polyline : Poly
+    {
+    }
+}

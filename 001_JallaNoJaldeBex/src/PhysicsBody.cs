@@ -1,0 +1,14 @@
+using LantaNo.PhysicsEngine.Bodies;
+using JaldeBex.Algorithms.Mathematics;
+using JaldeBex.PhysicsEngine;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
+
+namespace LantaNo.PhysicsEngine.Bodies
+{
+    public enum BodyType
+    {
+        Circle,
+        Rectangle
+    }
+}

@@ -1,0 +1,9 @@
+namespace JallaNo.JaldeBex.GUI
+{
+    public enum ElementState
+    {
+        Normal,
+        Selected,
+        Active
+    }
+}

@@ -1,0 +1,14 @@
+using JaldeBex.Algorithms.Mathematics;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Content;
+using Microsoft.Xna.Framework.Graphics;
+using Microsoft.Xna.Framework.Input;
+
+namespace JallaNo.JaldeBex.GUI
+{
+    public enum ScreenLayers
+    {
+        Front,
+        Back
+    }
+}

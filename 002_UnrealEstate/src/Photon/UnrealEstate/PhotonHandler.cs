@@ -1,0 +1,283 @@
+using JallaNo.JaldeBex.GUI;
+using JallaNo.Spoke.FieldObjects;
+using JallaNo.Spoke.MasterObjects;
+using ExitGames.Client.Photon;
+using ExitGames.Client.Photon.LoadBalancing;
+using Microsoft.Xna.Framework.Graphics;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnrealEstate.Networking;
+using UnrealEstate.Screens;
+using UnrealEstate_Android.Networking.Messages;
+
+namespace UnrealEstate.Networking
+{
+    public class PhotonHandler : LoadBalancingClient, IPhotonHandler
+    {
+        private UnrealEstateGame game;
+        public string appId { get; set; }
+        public byte EventDataKey = 245;
+        public System.Collections.Queue MessageQueue { get; set; }
+
+        public PhotonHandler(UnrealEstateGame game) : base(ConnectionProtocol.Udp)
+        {
+            this.game = game;
+            appId = "YOUR_PHOTON_APP_ID";
+            MessageQueue = new System.Collections.Queue();
+            OnStateChangeAction += OnStateChanged;
+        }
+        public int LocalPlayerId()
+        {
+            return this.LocalPlayer.ID;
+        }
+        public bool CallConnect()
+        {
+            this.AppId = appId;
+            return ConnectToRegionMaster("us");
+        }
+        public void Update()
+        {
+            this.Service();
+        }
+
+        public bool MyCreateRoom(string roomName, byte maxPlayers)
+        {
+            return false;
+        }
+
+
+        public bool CreateAndJoinRoom(string roomName, byte maxPlayers)
+        {
+            return CreateRoom(roomName, maxPlayers) &&
+            JoinRandomRoom(maxPlayers);
+        }
+        
+        public bool JoinRandomRoom(byte maxPlayers)
+        {
+            TypedLobby unrealLobby = new TypedLobby("UnrealLobby", LobbyType.SqlLobby);
+
+
+            string roomFilter =
+                @"C0 = ""UNREAL_ESTATE"" " +
+                @"AND C1 = " + maxPlayers.ToString();
+            return OpJoinRandomRoom(null, maxPlayers, MatchmakingMode.FillRoom, unrealLobby,roomFilter);
+        }
+
+        public bool CreateRoom(string roomName, byte maxPlayers)
+        {
+            RoomOptions roomOptions = new RoomOptions();
+            roomOptions.MaxPlayers = maxPlayers;
+            roomOptions.CustomRoomProperties = new System.Collections.Hashtable { { "C0", "UNREAL_ESTATE" }, { "C1", maxPlayers } };
+            roomOptions.CustomRoomPropertiesForLobby = new string[] { "C0", "C1" };
+            TypedLobby unrealLobby = new TypedLobby("UnrealLobby", LobbyType.SqlLobby);
+            game.GameScreen.GamesState = GameStates.pregame_incomplete;
+            return OpCreateRoom(roomName, roomOptions, unrealLobby);
+        }
+
+        public override void OnOperationResponse(OperationResponse operationResponse)
+        {
+            game.GameScreen.DebugText = operationResponse.DebugMessage;
+            base.OnOperationResponse(operationResponse);
+        }
+
+        public override void OnStatusChanged(StatusCode statusCode)
+        {
+
+            switch (statusCode)
+            {
+                case StatusCode.TimeoutDisconnect:
+                    (game.Screens.GetScreen("MainGame") as MainGame).Exit = true;
+                    game.Screens.AddScreen(new Disconnect("Disconnect", game), true);
+                    game.Screens.AddScreen(new MainMenu("MainMenu", game), true);
+
+                    break;
+            }
+            base.OnStatusChanged(statusCode);
+        }
+
+
+        public void OnStateChanged(ClientState clientState)
+        {
+            switch (clientState)
+            {
+                //17
+                case ClientState.ConnectedToNameServer:
+                    if (string.IsNullOrEmpty(this.CloudRegion))
+                    {
+                        this.OpGetRegions();
+                    }
+                    game.GameScreen.MultiplayerLobbyText.Add("Connected to Name server");
+                    break;
+
+                //6
+                case ClientState.ConnectedToGameServer:
+                    game.GameScreen.MultiplayerLobbyText.Add("Connected to Game server");
+                    break;
+
+                //15
+                case ClientState.ConnectedToMaster:
+                    if (CurrentRoom == null)
+                        game.GameScreen.GamesState = GameStates.pregame_incomplete;
+                    game.GameScreen.MultiplayerLobbyText.Add("Connected to Master");
+                    break;
+                //3
+                case ClientState.JoinedLobby:
+                    game.GameScreen.MultiplayerLobbyText.Add("Joined Lobby...");
+                    break;
+
+                //7
+                case ClientState.Joining:
+                    game.GameScreen.GamesState = GameStates.pregame_join_inflight;
+                    if(!game.GameScreen.MultiplayerLobbyText.Contains("Joining Lobby..."))
+                        game.GameScreen.MultiplayerLobbyText.Add("Joining Lobby...");
+                    break;
+
+                //8
+                case ClientState.Joined:
+                    game.GameScreen.GameStateProcessor.timer = System.DateTime.Now;
+                    game.GameScreen.GamesState = GameStates.pregame_join_complete;
+                    game.GameScreen.MultiplayerLobbyText.Add("Joined Room");
+                    break;
+
+                //4
+                case ClientState.Leaving:
+                //9
+                case ClientState.Disconnecting:
+                //10
+                case ClientState.Disconnected:
+                //14
+                case ClientState.PeerCreated:
+                //18
+                case ClientState.ConnectingToNameServer:
+
+                    break;
+                default:
+                    game.GameScreen.DebugText = "Misc State";
+                    break;
+
+            }
+        }
+
+        public bool InRoom()
+        {
+            return CurrentRoom != null;
+        }
+
+        public int TotalPlayersInRoom()
+        {
+            return CurrentRoom.PlayerCount;
+        }
+
+        public void RaiseEventToOthers(byte eventCode, object eventContent, bool reliable)
+        {
+            OpRaiseEvent(eventCode, eventContent, reliable, new RaiseEventOptions { Receivers = ExitGames.Client.Photon.Lite.ReceiverGroup.Others });
+        }
+
+        public bool IsMaster()
+        {
+            return CurrentRoom != null && CurrentRoom.MasterClientId == LocalPlayer.ID;
+        }
+
+        public void LeaveRoom()
+        {
+            try
+            {
+                if (CurrentRoom != null && CurrentRoom.PlayerCount == 1) //We are the last client. lock it up!
+                {
+                    CurrentRoom.IsOpen = false;
+                    CurrentRoom.IsVisible = false;
+                }
+
+                OpLeaveLobby();
+                this.Disconnect();
+            }
+            catch(Exception)
+            {}
+        }
+
+        public override void OnEvent(EventData photonEvent)
+        {
+            byte eventCode = photonEvent.Code;
+            
+
+            switch (eventCode)
+            {
+                case 99:
+                    List<string> content;
+                    object eventData;
+                    if (photonEvent.Parameters == null ||
+                        !((Dictionary<byte, object>)photonEvent.Parameters).TryGetValue(this.EventDataKey, out eventData) ||
+                        eventData == null)
+                        return;
+                    content = eventData.ToString().Split(',').ToList();
+
+                    Guid cardGuid;
+                    Guid witnessGuid;
+                    if (content.Count < 3 ||
+                        !Guid.TryParse(content[0], out cardGuid) ||
+                        !Guid.TryParse(content[1], out witnessGuid))
+                        return;
+
+                    if (game.GameScreen.CardPlayedMessages.ContainsKey(cardGuid))
+                        return;
+
+                    CardPlayed card = new CardPlayed(witnessGuid,content[2], cardGuid);
+                    game.GameScreen.CardPlayedMessages.Add(cardGuid, card);
+
+                    string cardName = content[2];
+                    GroupedPile discardPile = (GroupedPile)game.GameScreen.Table.Piles["Scrap"];
+                    JallaNo.Spoke.MasterObjects.Player whoWitnessedIt = game.GameScreen.PlayerIndexer.GetPlayerById(witnessGuid);
+                    game.GameScreen.GameStateProcessor.InterruptingPlayer = whoWitnessedIt;
+                    
+                    if(game.GameScreen.GamesState == GameStates.ready_interruptionChoice)
+                        game.GameScreen.GamesState = GameStates.interrupting_ack_choicemade;
+                    else
+                        game.GameScreen.GamesState = GameStates.interrupting_player;
+                    game.GameScreen.GameStateProcessor.subState = SubStates.none;
+                    game.GameScreen.DebugText = "Player - " + content[1] + "Resolved their turn";
+                    RaiseEventToOthers(94, new Ack(game.GameScreen.LocalPlayer.ID.ToString(), cardGuid).ToMessage(), true);
+                    break;
+
+
+                case EventCode.Leave:
+                    if (CurrentRoom == null) { return; }
+                    int actorNr = (int)photonEvent[ParameterCode.ActorNr];
+                    ExitGames.Client.Photon.LoadBalancing.Player photon_target = this.CurrentRoom.Players[actorNr];
+
+                    foreach(JallaNo.Spoke.MasterObjects.Player merk in game.GameScreen.Players)
+                    {
+                        if(merk.PhotonId == photon_target.ID)
+                        {
+                            game.GameScreen.AddAiTakeOverScreen(merk.Name);
+                            merk.Name = "(AI)" + merk.Name;
+                            merk.Type = PlayerType.AI;
+                        }
+                    }
+                    break;
+                default:
+                    MessageQueue.Enqueue(photonEvent);
+                    break;
+            }
+            base.OnEvent(photonEvent);
+        }
+
+        public void CloseRoom()
+        {
+            CurrentRoom.IsOpen = false;
+            CurrentRoom.IsVisible = false;
+        }
+
+        Action<ClientState> IPhotonHandler.OnStateChangeAction 
+        {
+            get
+            {                
+                return this.OnStateChangeAction;
+            }
+            set
+            {
+                this.OnStateChangeAction = value;
+            }
+        }
+    }
+}

@@ -1,0 +1,12 @@
+using JallaNo.Spoke.FieldObjects;
+
+
+namespace JallaNo.Spoke.MasterObjects
+{
+	public enum PlayerType
+	{
+		Local,
+		Remote,
+		AI,
+	}
+}
