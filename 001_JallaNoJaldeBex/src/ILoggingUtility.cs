@@ -1,4 +1,3 @@
-using JaldeBex.Serialization.XML;
 using System.Xml.Serialization;
 
 namespace JallaNo.JaldeBex.Components

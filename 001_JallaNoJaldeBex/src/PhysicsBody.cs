@@ -1,5 +1,4 @@
 using LantaNo.PhysicsEngine.Bodies;
-using JaldeBex.Algorithms.Mathematics;
 using JaldeBex.PhysicsEngine;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;

@@ -1,4 +1,3 @@
-using JaldeBex.Algorithms.Mathematics;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;

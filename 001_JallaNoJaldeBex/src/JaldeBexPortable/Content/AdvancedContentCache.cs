@@ -1,6 +1,5 @@
 using JallaNo.JaldeBex;
 using JallaNo.JaldeBex.Content;
-using JallaNo.JaldeBex.Rendering;
 using LantaNo.PhysicsEngine.Files;
 using Microsoft.Xna.Framework.Content;
 using PhysicsEngine.Files;

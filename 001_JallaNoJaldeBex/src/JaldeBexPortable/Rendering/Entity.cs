@@ -30,6 +30,11 @@ namespace JaldeBex.Rendering
         {
         }
 
+        public Entity(Guid id, string imageName, ImageType imageType, Vector2 position, float rotation, float layer, Vector2 scale)
+            : this(id, imageName, imageType, position, rotation, layer, scale, SpriteEffects.None, Color.White, false)
+        {
+        }
+
         public Entity(Guid id, string imageName, ImageType imageType, Vector2 position, float rotation, float layer, Vector2 scale, SpriteEffects spriteEffects, Color color, bool dynamic)
         {
             this.ID = id;

@@ -27,19 +27,19 @@ namespace JallaNo.JaldeBex.GUI
         GUIBatch.Begin();
         foreach (var r in screens.GetScreenList())
         {
-          if (r.Visable && r.Layer == Screen.ScreenLayer.TOP)
+          if (r.Visable && r.Layer == ScreenLayers.Front)
           {
             foreach (global::JaldeBex.Rendering.Entity entity in r.LayeredEntityList)
             {
-              if (entity.ImageType == JallaNo.JaldeBex.Rendering.Images.Image.ImageType.Animated)
+              if (entity.ImageType == global::JaldeBex.Rendering.ImageType.SpriteFrame)
               {
                 spriteRender.Draw((TexturePackerLoader.SpriteFrame)Content.Texture(entity.ImageName), entity.Position, entity.Layer, entity.Color,
                   entity.Rotation, entity.Scale.X, entity.Scale.Y, entity.SpriteEffects);
               }
               else
               {
-                GUIBatch.Draw((Microsoft.Xna.Framework.Graphics.Texture2D)Content.Texture(entity.ImageName), entity.Position, null, null, null, entity.Rotation,
-                  entity.Scale, entity.Color, entity.SpriteEffects, 0);
+                GUIBatch.Draw((Microsoft.Xna.Framework.Graphics.Texture2D)Content.Texture(entity.ImageName), entity.Position, null, entity.Color, entity.Rotation,
+                  Microsoft.Xna.Framework.Vector2.Zero, entity.Scale, entity.SpriteEffects, 0);
               }
             }
             foreach (var e in r.Elements)
