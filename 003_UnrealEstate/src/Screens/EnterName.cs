@@ -9,7 +9,7 @@ using TexturePackerLoader;
 using JaldeBex.Rendering;
 using JallaNo.JaldeBex.GUI.Controls;
 using JallaNo.JaldeBex;
-using JallaNo.JaldeBex.GUI.ScreenUpdate;
+using static JallaNo.JaldeBex.GUI.ScreenUpdate;
 
 
 namespace UnrealEstate.Screens
@@ -80,7 +80,7 @@ namespace UnrealEstate.Screens
         public override void NavigationSetup()
         {
 
-            LayeredEntityList.Add(new Entity(Guid.NewGuid(), "PopupBackground3", ImageType.CENTERZINDEX, new
+            LayeredEntityList.Add(new Entity(Guid.NewGuid(), "PopupBackground3", ImageType.Texture2D, new
         Vector2(((UnrealEstateGame.ViewportWidth / 2) - (150f * Game.WidthMultiplier)), ((UnrealEstateGame.ViewportHeight - (700f * Game.HeightMultiplier)))), 0f, 100f, new Vector2(1f * Game.WidthMultiplier, 1f * Game.HeightMultiplier), SpriteEffects.None, Color.White, true));
 
             AddElement<TextLabel>(new TextLabel("HaveYouPlayed", "What can we call you?", "Debug", new Point((int)((UnrealEstateGame.ViewportWidth / 2) - (120f * Game.WidthMultiplier)), (int)((UnrealEstateGame.ViewportHeight - (700f * Game.HeightMultiplier)))), Color.White, this, new Vector2(0.75f), Game.WidthMultiplier, Game.HeightMultiplier));
@@ -94,7 +94,7 @@ namespace UnrealEstate.Screens
             if (Game.AndroidBuild || Game.IosBuild)
             {
 
-                LayeredEntityList.Add(new Entity(Guid.NewGuid(), "PopupBackground3", ImageType.CENTERZINDEX, new Vector2(-10f, UnrealEstateGame.ViewportHeight- (570f * Game.HeightMultiplier)), 0f, 100f, new Vector2(4.35f * Game.WidthMultiplier, 5.75f * Game.HeightMultiplier), SpriteEffects.None, Color.White, true));
+                LayeredEntityList.Add(new Entity(Guid.NewGuid(), "PopupBackground3", ImageType.Texture2D, new Vector2(-10f, UnrealEstateGame.ViewportHeight- (570f * Game.HeightMultiplier)), 0f, 100f, new Vector2(4.35f * Game.WidthMultiplier, 5.75f * Game.HeightMultiplier), SpriteEffects.None, Color.White, true));
 
 
 

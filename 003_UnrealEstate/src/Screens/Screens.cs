@@ -15,11 +15,10 @@ using UnrealEstate.Screens;
 
 using JaldeBex.Rendering;
 using TexturePackerLoader;
-using CybeRix.Animation;
 using UnrealEstate.StateHandling;
 using UnrealEstate_Android.Networking.Messages;
 using JallaNo.Spoke.MasterObjects;
-using JallaNo.JaldeBex.GUI.ScreenUpdate;
+using static JallaNo.JaldeBex.GUI.ScreenUpdate;
 
 namespace UnrealEstate.Screens
 {
@@ -43,7 +42,7 @@ namespace UnrealEstate.Screens
 
         public override void NavigationSetup()
         {
-            LayeredEntityList.Add(new JaldeBex.Rendering.Entity(Guid.NewGuid(), "RulesPage5", ImageType.BACKGROUND,
+            LayeredEntityList.Add(new JaldeBex.Rendering.Entity(Guid.NewGuid(), "RulesPage5", ImageType.SpriteFrame,
                new Vector2(UnrealEstateGame.ViewportWidth / 2, UnrealEstateGame.ViewportHeight / 2), 0f, 0f,
                new Vector2(1.5f * Game.WidthMultiplier, 1.5f * Game.HeightMultiplier), SpriteEffects.None, Color.White, true));
 
@@ -150,12 +149,12 @@ namespace UnrealEstate.Screens
                                      new Microsoft.Xna.Framework.Point((int)((UnrealEstateGame.ViewportWidth / 2) - (110 * Game.WidthMultiplier)), (UnrealEstateGame.ViewportHeight / 2) - 25), Color.White, this, new Vector2(0.75f), Game.WidthMultiplier, Game.HeightMultiplier));
                             break;
                         case 4:
-                            LayeredEntityList.Add(new JaldeBex.Rendering.Entity(System.Guid.NewGuid(), "PopupBackground3", ImageType.PIECE, new Vector2((UnrealEstateGame.ViewportWidth / 2) - (150 * Game.WidthMultiplier),
+                            LayeredEntityList.Add(new JaldeBex.Rendering.Entity(System.Guid.NewGuid(), "PopupBackground3", ImageType.Texture2D, new Vector2((UnrealEstateGame.ViewportWidth / 2) - (150 * Game.WidthMultiplier),
                                 (UnrealEstateGame.ViewportHeight / 2) - (35 * Game.HeightMultiplier)), 0f, -1.0f,
                                new Vector2(1f * Game.WidthMultiplier, 1f * Game.HeightMultiplier), SpriteEffects.None, Color.White, true));
                             break;
                         case 5:
-                            LayeredEntityList.Add(new JaldeBex.Rendering.Entity(System.Guid.NewGuid(), "TrollBridgeLarge", ImageType.BACKGROUND, 
+                            LayeredEntityList.Add(new JaldeBex.Rendering.Entity(System.Guid.NewGuid(), "TrollBridgeLarge", ImageType.SpriteFrame, 
                                 new Vector2(UnrealEstateGame.ViewportWidth / 2, UnrealEstateGame.ViewportHeight / 2),0f,
                                 0f, new Vector2(.75f * Game.WidthMultiplier,.75f * Game.HeightMultiplier), SpriteEffects.None, Color.White, true));
                             break;
@@ -189,7 +188,7 @@ namespace UnrealEstate.Screens
         {
             Game = game;
 
-            LayeredEntityList.Add(new JaldeBex.Rendering.Entity(System.Guid.NewGuid(), "PopupBackground1", ImageType.PIECE, new Vector2(500 * game.WidthMultiplier, 150 * game.HeightMultiplier), 0f, 100f,
+            LayeredEntityList.Add(new JaldeBex.Rendering.Entity(System.Guid.NewGuid(), "PopupBackground1", ImageType.Texture2D, new Vector2(500 * game.WidthMultiplier, 150 * game.HeightMultiplier), 0f, 100f,
               new Vector2(1f * game.WidthMultiplier, 1f * game.HeightMultiplier), SpriteEffects.None, Color.White, true));
 
         }
@@ -382,7 +381,7 @@ namespace UnrealEstate.Screens
            Game.Renderer.ReturnCache().Texture<SpriteFrame>("MainMenu"),
            Game.Renderer.ReturnCache().Texture<SpriteFrame>("MainMenu_Selected"),
            this, new Vector2(1), Game.WidthMultiplier, Game.HeightMultiplier));
-            mainMenu.State = ElementState.SELECTED;
+            mainMenu.State = ElementState.Selected;
             Button playagain = null;
             if (PlayAgainAvailable)
             {
@@ -399,11 +398,11 @@ namespace UnrealEstate.Screens
             {
                 playagain.Interact += new EventHandler(Rematch_Interact);
 
-                mainMenu.AddSibling("PlayAgain", Direction.DOWN);
-                playagain.AddSibling("MainMenu", Direction.UP);
+                mainMenu.AddSibling("PlayAgain", Direction.Down);
+                playagain.AddSibling("MainMenu", Direction.Up);
             }
 
-            LayeredEntityList.Add(new JaldeBex.Rendering.Entity(System.Guid.NewGuid(), "PopupBackground1", ImageType.PIECE, new Vector2(500 * Game.WidthMultiplier, 150 * Game.HeightMultiplier), 0f, 100f,
+            LayeredEntityList.Add(new JaldeBex.Rendering.Entity(System.Guid.NewGuid(), "PopupBackground1", ImageType.Texture2D, new Vector2(500 * Game.WidthMultiplier, 150 * Game.HeightMultiplier), 0f, 100f,
               new Vector2(1f * Game.WidthMultiplier, 1f * Game.HeightMultiplier), SpriteEffects.None, Color.White, true));
 
             AddElement<TextLabel>(new TextLabel("FirstPlace", "WINNER: " + Names[0] + " "
@@ -503,7 +502,7 @@ namespace UnrealEstate.Screens
 
         public override void NavigationSetup()
         {
-            LayeredEntityList.Add(new JaldeBex.Rendering.Entity(System.Guid.NewGuid(), "PopupBackground3", ImageType.PIECE, new Vector2((UnrealEstateGame.ViewportWidth / 2) - (150 * Game.WidthMultiplier),
+            LayeredEntityList.Add(new JaldeBex.Rendering.Entity(System.Guid.NewGuid(), "PopupBackground3", ImageType.Texture2D, new Vector2((UnrealEstateGame.ViewportWidth / 2) - (150 * Game.WidthMultiplier),
                  (UnrealEstateGame.ViewportHeight - 350 * Game.HeightMultiplier)), 0f, 100f,
                new Vector2(1f * Game.WidthMultiplier, 1f * Game.HeightMultiplier), SpriteEffects.None, Color.White, true));
 

@@ -71,13 +71,13 @@ namespace UnrealEstate.Networking
             roomOptions.CustomRoomProperties = new System.Collections.Hashtable { { "C0", "UNREAL_ESTATE" }, { "C1", maxPlayers } };
             roomOptions.CustomRoomPropertiesForLobby = new string[] { "C0", "C1" };
             TypedLobby unrealLobby = new TypedLobby("UnrealLobby", LobbyType.SqlLobby);
-            game.GameScreen.GamesState = GameStates.pregame_incomplete;
+            ((MainGame)game.GameScreen).GamesState = GameStates.NetworkWait;
             return OpCreateRoom(roomName, roomOptions, unrealLobby);
         }
 
         public override void OnOperationResponse(OperationResponse operationResponse)
         {
-            game.GameScreen.DebugText = operationResponse.DebugMessage;
+            ((MainGame)game.GameScreen).DebugText = operationResponse.DebugMessage;
             base.OnOperationResponse(operationResponse);
         }
 
@@ -107,37 +107,37 @@ namespace UnrealEstate.Networking
                     {
                         this.OpGetRegions();
                     }
-                    game.GameScreen.MultiplayerLobbyText.Add("Connected to Name server");
+                    ((MainGame)game.GameScreen).MultiplayerLobbyText.Add("Connected to Name server");
                     break;
 
                 //6
                 case ClientState.ConnectedToGameServer:
-                    game.GameScreen.MultiplayerLobbyText.Add("Connected to Game server");
+                    ((MainGame)game.GameScreen).MultiplayerLobbyText.Add("Connected to Game server");
                     break;
 
                 //15
                 case ClientState.ConnectedToMaster:
                     if (CurrentRoom == null)
-                        game.GameScreen.GamesState = GameStates.pregame_incomplete;
-                    game.GameScreen.MultiplayerLobbyText.Add("Connected to Master");
+                        ((MainGame)game.GameScreen).GamesState = GameStates.JoinRoom;
+                    ((MainGame)game.GameScreen).MultiplayerLobbyText.Add("Connected to Master");
                     break;
                 //3
                 case ClientState.JoinedLobby:
-                    game.GameScreen.MultiplayerLobbyText.Add("Joined Lobby...");
+                    ((MainGame)game.GameScreen).MultiplayerLobbyText.Add("Joined Lobby...");
                     break;
 
                 //7
                 case ClientState.Joining:
-                    game.GameScreen.GamesState = GameStates.pregame_join_inflight;
-                    if(!game.GameScreen.MultiplayerLobbyText.Contains("Joining Lobby..."))
-                        game.GameScreen.MultiplayerLobbyText.Add("Joining Lobby...");
+                    ((MainGame)game.GameScreen).GamesState = GameStates.JoiningRoom;
+                    if(!((MainGame)game.GameScreen).MultiplayerLobbyText.Contains("Joining Lobby..."))
+                        ((MainGame)game.GameScreen).MultiplayerLobbyText.Add("Joining Lobby...");
                     break;
 
                 //8
                 case ClientState.Joined:
-                    game.GameScreen.GameStateProcessor.timer = System.DateTime.Now;
-                    game.GameScreen.GamesState = GameStates.pregame_join_complete;
-                    game.GameScreen.MultiplayerLobbyText.Add("Joined Room");
+                    ((MainGame)game.GameScreen).GameStateProcessor.timer = System.DateTime.Now;
+                    ((MainGame)game.GameScreen).GamesState = GameStates.WaitForOtherPlayers;
+                    ((MainGame)game.GameScreen).MultiplayerLobbyText.Add("Joined Room");
                     break;
 
                 //4
@@ -153,7 +153,7 @@ namespace UnrealEstate.Networking
 
                     break;
                 default:
-                    game.GameScreen.DebugText = "Misc State";
+                    ((MainGame)game.GameScreen).DebugText = "Misc State";
                     break;
 
             }
@@ -219,24 +219,24 @@ namespace UnrealEstate.Networking
                         !Guid.TryParse(content[1], out witnessGuid))
                         return;
 
-                    if (game.GameScreen.CardPlayedMessages.ContainsKey(cardGuid))
+                    if (((MainGame)game.GameScreen).CardPlayedMessages.ContainsKey(cardGuid))
                         return;
 
                     CardPlayed card = new CardPlayed(witnessGuid,content[2], cardGuid);
-                    game.GameScreen.CardPlayedMessages.Add(cardGuid, card);
+                    ((MainGame)game.GameScreen).CardPlayedMessages.Add(cardGuid, card);
 
                     string cardName = content[2];
-                    GroupedPile discardPile = (GroupedPile)game.GameScreen.Table.Piles["Scrap"];
-                    JallaNo.Spoke.MasterObjects.Player whoWitnessedIt = game.GameScreen.PlayerIndexer.GetPlayerById(witnessGuid);
-                    game.GameScreen.GameStateProcessor.InterruptingPlayer = whoWitnessedIt;
+                    GroupedPile discardPile = (GroupedPile)((MainGame)game.GameScreen).Table.Piles["Scrap"];
+                    JallaNo.Spoke.MasterObjects.Player whoWitnessedIt = ((MainGame)game.GameScreen).PlayerIndexer.GetPlayerById(witnessGuid);
+                    ((MainGame)game.GameScreen).GameStateProcessor.InterruptingPlayer = whoWitnessedIt;
                     
-                    if(game.GameScreen.GamesState == GameStates.ready_interruptionChoice)
-                        game.GameScreen.GamesState = GameStates.interrupting_ack_choicemade;
+                    if(((MainGame)game.GameScreen).GamesState == GameStates.LastCardPlays)
+                        ((MainGame)game.GameScreen).GamesState = GameStates.TrollBridge_EndGame;
                     else
-                        game.GameScreen.GamesState = GameStates.interrupting_player;
-                    game.GameScreen.GameStateProcessor.subState = SubStates.none;
-                    game.GameScreen.DebugText = "Player - " + content[1] + "Resolved their turn";
-                    RaiseEventToOthers(94, new Ack(game.GameScreen.LocalPlayer.ID.ToString(), cardGuid).ToMessage(), true);
+                        ((MainGame)game.GameScreen).GamesState = GameStates.TrollBridge;
+                    ((MainGame)game.GameScreen).GameStateProcessor.subState = SubStates.SetCardAnimation;
+                    ((MainGame)game.GameScreen).DebugText = "Player - " + content[1] + "Resolved their turn";
+                    RaiseEventToOthers(94, new Ack(((MainGame)game.GameScreen).LocalPlayer.ID.ToString(), cardGuid).ToMessage(), true);
                     break;
 
 
@@ -245,11 +245,11 @@ namespace UnrealEstate.Networking
                     int actorNr = (int)photonEvent[ParameterCode.ActorNr];
                     ExitGames.Client.Photon.LoadBalancing.Player photon_target = this.CurrentRoom.Players[actorNr];
 
-                    foreach(JallaNo.Spoke.MasterObjects.Player merk in game.GameScreen.Players)
+                    foreach(JallaNo.Spoke.MasterObjects.Player merk in ((MainGame)game.GameScreen).Players)
                     {
                         if(merk.PhotonId == photon_target.ID)
                         {
-                            game.GameScreen.AddAiTakeOverScreen(merk.Name);
+                            ((MainGame)game.GameScreen).AddAiTakeOverScreen(merk.Name);
                             merk.Name = "(AI)" + merk.Name;
                             merk.Type = PlayerType.AI;
                         }
@@ -260,6 +260,10 @@ namespace UnrealEstate.Networking
                     break;
             }
             base.OnEvent(photonEvent);
+        }
+
+        public void ProcessMessage()
+        {
         }
 
         public void CloseRoom()

@@ -12,8 +12,6 @@ using JallaNo.JaldeBex.GUI;
 using JallaNo.JaldeBex.GUI.Controls;
 using JallaNo.Spoke.Rendering;
 using UnrealEstate.Configs;
-using UnrealEstate.GameLogic;
-using UnrealEstate.GameLogic.Players;
 using UnrealEstate.Networking;
 using UnrealEstate.Screens;
 

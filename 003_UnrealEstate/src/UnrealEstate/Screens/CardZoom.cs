@@ -1,6 +1,6 @@
 using JallaNo.JaldeBex.GUI;
 using JallaNo.JaldeBex.GUI.Controls;
-using JallaNo.JaldeBex.GUI.ScreenUpdate;
+using static JallaNo.JaldeBex.GUI.ScreenUpdate;
 using JaldeBex.Rendering;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
@@ -38,7 +38,7 @@ namespace UnrealEstate.Screens
 
         public override void NavigationSetup()
         {
-            LayeredEntityList.Add(new Entity(Guid.NewGuid(), CardName + "Large", ImageType.Sprite, new Vector2(UnrealEstateGame.ViewportWidth / 2, (UnrealEstateGame.ViewportHeight / 2) - (25f * Game.HeightMultiplier)), 0f, 0f, new Vector2(1f * Game.WidthMultiplier, 1f * Game.HeightMultiplier)));
+            LayeredEntityList.Add(new Entity(Guid.NewGuid(), CardName + "Large", ImageType.SpriteFrame, new Vector2(UnrealEstateGame.ViewportWidth / 2, (UnrealEstateGame.ViewportHeight / 2) - (25f * Game.HeightMultiplier)), 0f, 0f, new Vector2(1f * Game.WidthMultiplier, 1f * Game.HeightMultiplier)));
 
             Button okay = AddElement<Button>(new Button("OK", new Vector2(UnrealEstateGame.ViewportWidth / 2, (UnrealEstateGame.ViewportHeight / 2)), Game.Renderer.ReturnCache().Texture<SpriteFrame>("BlankScreen"), Game.Renderer.ReturnCache().Texture<SpriteFrame>("BlankScreen"), this, new Vector2(1f), Game.WidthMultiplier, Game.HeightMultiplier));
 

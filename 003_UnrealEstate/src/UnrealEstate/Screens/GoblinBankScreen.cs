@@ -1,6 +1,6 @@
 using JallaNo.JaldeBex.GUI;
 using JallaNo.JaldeBex.GUI.Controls;
-using JallaNo.JaldeBex.GUI.ScreenUpdate;
+using static JallaNo.JaldeBex.GUI.ScreenUpdate;
 using JaldeBex.Rendering;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
@@ -56,7 +56,7 @@ namespace UnrealEstate.Screens
 
                     if (reverseIterator > 0)
                     {
-                        LayeredEntityList.Add(new Entity(Guid.NewGuid(), "Coin", ImageType.Sprite, new Vector2((UnrealEstateGame.ViewportWidth / 2) + rand.Next(-150, 151), (UnrealEstateGame.ViewportHeight / 2) + rand.Next(-150, 151)), rand.Next(-4, 5), 0f, new Vector2(0.75f * Game.WidthMultiplier, 0.75f * Game.HeightMultiplier)));
+                        LayeredEntityList.Add(new Entity(Guid.NewGuid(), "Coin", ImageType.SpriteFrame, new Vector2((UnrealEstateGame.ViewportWidth / 2) + rand.Next(-150, 151), (UnrealEstateGame.ViewportHeight / 2) + rand.Next(-150, 151)), rand.Next(-4, 5), 0f, new Vector2(0.75f * Game.WidthMultiplier, 0.75f * Game.HeightMultiplier)));
                         reverseIterator--;
 
                         if (Game.PlaySounds)

@@ -24,7 +24,7 @@ namespace UnrealEstate.Screens
 
         public override void NavigationSetup()
         {
-            base.LayeredEntityList.Add(new Entity(Guid.NewGuid(), "PopupBackground3", ImageType.Texture, new Vector2((UnrealEstateGame.ViewportWidth / 2) - (150f * Game.WidthMultiplier), UnrealEstateGame.ViewportHeight - (350f * Game.HeightMultiplier)), 0f, 100f, new Vector2(1f * Game.WidthMultiplier, 1f * Game.HeightMultiplier)));
+            base.LayeredEntityList.Add(new Entity(Guid.NewGuid(), "PopupBackground3", ImageType.Texture2D, new Vector2((UnrealEstateGame.ViewportWidth / 2) - (150f * Game.WidthMultiplier), UnrealEstateGame.ViewportHeight - (350f * Game.HeightMultiplier)), 0f, 100f, new Vector2(1f * Game.WidthMultiplier, 1f * Game.HeightMultiplier)));
 
             AddElement<TextLabel>(new TextLabel("HaveYouPlayed", "Have you ever played", "Debug", new Point((int)(UnrealEstateGame.ViewportWidth / 2 - (120f * Game.WidthMultiplier)), (int)(UnrealEstateGame.ViewportHeight - (330f * Game.HeightMultiplier))), Color.White, this, new Vector2(0.75f), Game.WidthMultiplier, Game.HeightMultiplier));
             AddElement<TextLabel>(new TextLabel("HaveYouPlayed", "Unreal Estate before?", "Debug", new Point((int)(UnrealEstateGame.ViewportWidth / 2 - (120f * Game.WidthMultiplier)), (int)(UnrealEstateGame.ViewportHeight - (300f * Game.HeightMultiplier))), Color.White, this, new Vector2(0.75f), Game.WidthMultiplier, Game.HeightMultiplier));

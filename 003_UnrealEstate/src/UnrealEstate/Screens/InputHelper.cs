@@ -33,11 +33,11 @@ namespace UnrealEstate.Screens
         {
             if (Game.WindowsBuild)
             {
-                LayeredEntityList.Add(new Entity(Guid.NewGuid(), "InputHelperMouse", ImageType.Sprite, new Vector2(UnrealEstateGame.ViewportWidth / 2, UnrealEstateGame.ViewportHeight / 2), 0f, 0f, new Vector2(1.5f * Game.WidthMultiplier, 1.5f * Game.HeightMultiplier)));
+                LayeredEntityList.Add(new Entity(Guid.NewGuid(), "InputHelperMouse", ImageType.SpriteFrame, new Vector2(UnrealEstateGame.ViewportWidth / 2, UnrealEstateGame.ViewportHeight / 2), 0f, 0f, new Vector2(1.5f * Game.WidthMultiplier, 1.5f * Game.HeightMultiplier)));
             }
             else
             {
-                LayeredEntityList.Add(new Entity(Guid.NewGuid(), "InputHelperPhones", ImageType.Sprite, new Vector2(UnrealEstateGame.ViewportWidth / 2, UnrealEstateGame.ViewportHeight / 2), 0f, 0f, new Vector2(1.5f * Game.WidthMultiplier, 1.5f * Game.HeightMultiplier)));
+                LayeredEntityList.Add(new Entity(Guid.NewGuid(), "InputHelperPhones", ImageType.SpriteFrame, new Vector2(UnrealEstateGame.ViewportWidth / 2, UnrealEstateGame.ViewportHeight / 2), 0f, 0f, new Vector2(1.5f * Game.WidthMultiplier, 1.5f * Game.HeightMultiplier)));
             }
 
             if (newPlayer)

@@ -40,7 +40,7 @@ namespace UnrealEstate.Screens
                     (
                         Guid.NewGuid(),
                         "Sky_MainMenu",
-                        JaldeBex.Rendering.ImageType.Normal,
+                        JaldeBex.Rendering.ImageType.Texture2D,
                         new Vector2(-100 * Game.WidthMultiplier, 0),
                         0f,
                         100,
@@ -55,7 +55,7 @@ namespace UnrealEstate.Screens
                         (
                             shipId,
                             "Ship",
-                            JaldeBex.Rendering.ImageType.Normal,
+                            JaldeBex.Rendering.ImageType.Texture2D,
                             new Vector2(-400 * Game.WidthMultiplier, 0f),
                             0f,
                             100f,
@@ -71,7 +71,7 @@ namespace UnrealEstate.Screens
                     (
                         Guid.NewGuid(),
                         "Layer_1_MainMenu",
-                        JaldeBex.Rendering.ImageType.Normal,
+                        JaldeBex.Rendering.ImageType.Texture2D,
                         new Vector2(-100 * Game.WidthMultiplier, 0),
                         0f,
                         90,
@@ -86,7 +86,7 @@ namespace UnrealEstate.Screens
                     (
                         Guid.NewGuid(),
                         "Layer_2_MainMenu",
-                        JaldeBex.Rendering.ImageType.Normal,
+                        JaldeBex.Rendering.ImageType.Texture2D,
                         new Vector2(-100 * Game.WidthMultiplier, 0),
                         0f,
                         80,
@@ -101,7 +101,7 @@ namespace UnrealEstate.Screens
                     (
                         Guid.NewGuid(),
                         "Layer_3_MainMenu",
-                        JaldeBex.Rendering.ImageType.Normal,
+                        JaldeBex.Rendering.ImageType.Texture2D,
                         new Vector2(-100 * Game.WidthMultiplier, 0),
                         0f,
                         70,
@@ -116,7 +116,7 @@ namespace UnrealEstate.Screens
                     (
                         Guid.NewGuid(),
                         "Layer_4_MainMenu",
-                        JaldeBex.Rendering.ImageType.Normal,
+                        JaldeBex.Rendering.ImageType.Texture2D,
                         new Vector2(-100 * Game.WidthMultiplier, 0),
                         0f,
                         60,
@@ -131,7 +131,7 @@ namespace UnrealEstate.Screens
                     (
                         Guid.NewGuid(),
                         "Layer_5_MainMenu",
-                        JaldeBex.Rendering.ImageType.Normal,
+                        JaldeBex.Rendering.ImageType.Texture2D,
                         new Vector2(-100 * Game.WidthMultiplier, 0),
                         0f,
                         50,
@@ -146,7 +146,7 @@ namespace UnrealEstate.Screens
                     (
                         Guid.NewGuid(),
                         "Logo",
-                        JaldeBex.Rendering.ImageType.Normal,
+                        JaldeBex.Rendering.ImageType.Texture2D,
                         new Vector2(750 * Game.WidthMultiplier, 0),
                         0f,
                         10,

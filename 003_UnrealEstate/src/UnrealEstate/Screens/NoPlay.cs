@@ -26,7 +26,7 @@ namespace UnrealEstate.Screens
                     (
                         Guid.NewGuid(),
                         "PopupBackground3",
-                        ImageType.Normal,
+                        ImageType.Texture2D,
                         new Vector2(UnrealEstateGame.ViewportWidth / 2 - 150 * Game.WidthMultiplier, UnrealEstateGame.ViewportHeight - 350 * Game.HeightMultiplier),
                         0f,
                         100,

@@ -5,7 +5,6 @@ using Microsoft.Xna.Framework;
 using JaldeBex.Rendering;
 using JallaNo.JaldeBex.GUI.Controls;
 using Microsoft.Xna.Framework.Graphics;
-using JallaNo.JaldeBex.GUI.Model;
 using Microsoft.Xna.Framework.Input.Touch;
 using Microsoft.Xna.Framework.Media;
 
@@ -52,14 +51,14 @@ namespace UnrealEstate.Screens
 
                 if (Game.PlaySounds)
                 {
-                    AddElement(new Button("SoundIcon_Active", new Vector2(640 * Game.WidthMultiplier, 400 * Game.HeightMultiplier),
+                    AddElement<Button>(new Button("SoundIcon_Active", new Vector2(640 * Game.WidthMultiplier, 400 * Game.HeightMultiplier),
                         Game.Renderer.ReturnCache().Texture<TexturePackerLoader.SpriteFrame>("MuteButton"),
                         Game.Renderer.ReturnCache().Texture<TexturePackerLoader.SpriteFrame>("MuteButton_Selected"),
                         this, new Vector2(0.6f), Game.WidthMultiplier, Game.HeightMultiplier)).Interact += new EventHandler(SoundsActive_Interact);
                 }
                 else
                 {
-                    AddElement(new Button("SoundIcon_Inactive", new Vector2(640 * Game.WidthMultiplier, 400 * Game.HeightMultiplier),
+                    AddElement<Button>(new Button("SoundIcon_Inactive", new Vector2(640 * Game.WidthMultiplier, 400 * Game.HeightMultiplier),
                         Game.Renderer.ReturnCache().Texture<TexturePackerLoader.SpriteFrame>("UnMuteButton"),
                         Game.Renderer.ReturnCache().Texture<TexturePackerLoader.SpriteFrame>("UnMuteButton_Selected"),
                         this, new Vector2(0.6f), Game.WidthMultiplier, Game.HeightMultiplier)).Interact += new EventHandler(Muted_Interact);
@@ -74,14 +73,14 @@ namespace UnrealEstate.Screens
 
                 if (UnrealEstateGame.Windowed)
                 {
-                    AddElement(new Button("WindowedOnButton", new Vector2(640 * Game.WidthMultiplier, 480 * Game.HeightMultiplier),
+                    AddElement<Button>(new Button("WindowedOnButton", new Vector2(640 * Game.WidthMultiplier, 480 * Game.HeightMultiplier),
                         Game.Renderer.ReturnCache().Texture<TexturePackerLoader.SpriteFrame>("WindowedOnButton"),
                         Game.Renderer.ReturnCache().Texture<TexturePackerLoader.SpriteFrame>("WindowedOnButton_Selected"),
                         this, new Vector2(0.6f), Game.WidthMultiplier, Game.HeightMultiplier)).Interact += new EventHandler(WindowedOnButton_Interact);
                 }
                 else
                 {
-                    AddElement(new Button("WindowedOffButton", new Vector2(640 * Game.WidthMultiplier, 480 * Game.HeightMultiplier),
+                    AddElement<Button>(new Button("WindowedOffButton", new Vector2(640 * Game.WidthMultiplier, 480 * Game.HeightMultiplier),
                         Game.Renderer.ReturnCache().Texture<TexturePackerLoader.SpriteFrame>("WindowedOffButton"),
                         Game.Renderer.ReturnCache().Texture<TexturePackerLoader.SpriteFrame>("WindowedOffButton_Selected"),
                         this, new Vector2(0.6f), Game.WidthMultiplier, Game.HeightMultiplier)).Interact += new EventHandler(WindowedOffButton_Interact);
@@ -134,7 +133,7 @@ namespace UnrealEstate.Screens
             this.RemoveElementByName("WindowedOnButton");
             this.RemoveElementByName("WindowedOffButton");
 
-            AddElement(new Button("OptionsGear", new Vector2(40 * Game.WidthMultiplier, 680 * Game.HeightMultiplier),
+            AddElement<Button>(new Button("OptionsGear", new Vector2(40 * Game.WidthMultiplier, 680 * Game.HeightMultiplier),
                 Game.Renderer.ReturnCache().Texture<TexturePackerLoader.SpriteFrame>("Gear"),
                 Game.Renderer.ReturnCache().Texture<TexturePackerLoader.SpriteFrame>("Gear"),
                 this, new Vector2(0.75f), Game.WidthMultiplier, Game.HeightMultiplier)).Interact += new EventHandler(Gear_Interact);
@@ -145,11 +144,11 @@ namespace UnrealEstate.Screens
         {
             this.RemoveElementByName("OptionsGear");
 
-            LayeredEntityList.Add(new Entity(Guid.NewGuid(), "PopupBackground1", ImageType.Image, new Vector2(490 * Game.WidthMultiplier, 160 * Game.HeightMultiplier),
+            LayeredEntityList.Add(new Entity(Guid.NewGuid(), "PopupBackground1", ImageType.Texture2D, new Vector2(490 * Game.WidthMultiplier, 160 * Game.HeightMultiplier),
                0f, 100f, new Vector2(1f * Game.WidthMultiplier, 1f * Game.HeightMultiplier),
                SpriteEffects.None, Color.White, true));
 
-            AddElement(new Button("XButton", new Vector2(790 * Game.WidthMultiplier, 160 * Game.HeightMultiplier),
+            AddElement<Button>(new Button("XButton", new Vector2(790 * Game.WidthMultiplier, 160 * Game.HeightMultiplier),
                 Game.Renderer.ReturnCache().Texture<TexturePackerLoader.SpriteFrame>("XButton"),
                 Game.Renderer.ReturnCache().Texture<TexturePackerLoader.SpriteFrame>("XButton"),
                 this, new Vector2(1f), Game.WidthMultiplier, Game.HeightMultiplier)).Interact += new EventHandler(XButton_Interact);
@@ -165,21 +164,21 @@ namespace UnrealEstate.Screens
                 }
             }
 
-            AddElement(new Button("InstructionsIcon", new Vector2(640 * Game.WidthMultiplier, 320 * Game.HeightMultiplier),
+            AddElement<Button>(new Button("InstructionsIcon", new Vector2(640 * Game.WidthMultiplier, 320 * Game.HeightMultiplier),
                 Game.Renderer.ReturnCache().Texture<TexturePackerLoader.SpriteFrame>("HowToPlayButton"),
                 Game.Renderer.ReturnCache().Texture<TexturePackerLoader.SpriteFrame>("HowToPlayButton_Selected"),
                 this, new Vector2(0.6f), Game.WidthMultiplier, Game.HeightMultiplier)).Interact += new EventHandler(Instructions_Interact);
 
             if (showExit)
             {
-                AddElement(new Button("ExitGameIcon", new Vector2(640 * Game.WidthMultiplier, 240 * Game.HeightMultiplier),
+                AddElement<Button>(new Button("ExitGameIcon", new Vector2(640 * Game.WidthMultiplier, 240 * Game.HeightMultiplier),
                     Game.Renderer.ReturnCache().Texture<TexturePackerLoader.SpriteFrame>("MainMenuButton"),
                     Game.Renderer.ReturnCache().Texture<TexturePackerLoader.SpriteFrame>("MainMenuButton_Selected"),
                     this, new Vector2(0.6f), Game.WidthMultiplier, Game.HeightMultiplier)).Interact += new EventHandler(ExitGame_Interact);
             }
             else
             {
-                AddElement(new Button("RenameButton", new Vector2(640 * Game.WidthMultiplier, 240 * Game.HeightMultiplier),
+                AddElement<Button>(new Button("RenameButton", new Vector2(640 * Game.WidthMultiplier, 240 * Game.HeightMultiplier),
                     Game.Renderer.ReturnCache().Texture<TexturePackerLoader.SpriteFrame>("ChangeNameButton"),
                     Game.Renderer.ReturnCache().Texture<TexturePackerLoader.SpriteFrame>("ChangeNameButton_Selected"),
                     this, new Vector2(0.6f), Game.WidthMultiplier, Game.HeightMultiplier)).Interact += new EventHandler(RenameButton_Interact);
@@ -187,14 +186,14 @@ namespace UnrealEstate.Screens
             
             if (Game.PlaySounds)
             {
-                AddElement(new Button("SoundIcon_Active", new Vector2(640 * Game.WidthMultiplier, 400 * Game.HeightMultiplier),
+                AddElement<Button>(new Button("SoundIcon_Active", new Vector2(640 * Game.WidthMultiplier, 400 * Game.HeightMultiplier),
                     Game.Renderer.ReturnCache().Texture<TexturePackerLoader.SpriteFrame>("MuteButton"),
                     Game.Renderer.ReturnCache().Texture<TexturePackerLoader.SpriteFrame>("MuteButton_Selected"),
                     this, new Vector2(0.6f), Game.WidthMultiplier, Game.HeightMultiplier)).Interact += new EventHandler(SoundsActive_Interact);
             }
             else
             {
-                AddElement(new Button("SoundIcon_Inactive", new Vector2(640 * Game.WidthMultiplier, 400 * Game.HeightMultiplier),
+                AddElement<Button>(new Button("SoundIcon_Inactive", new Vector2(640 * Game.WidthMultiplier, 400 * Game.HeightMultiplier),
                     Game.Renderer.ReturnCache().Texture<TexturePackerLoader.SpriteFrame>("UnMuteButton"),
                     Game.Renderer.ReturnCache().Texture<TexturePackerLoader.SpriteFrame>("UnMuteButton_Selected"),
                     this, new Vector2(0.6f), Game.WidthMultiplier, Game.HeightMultiplier)).Interact += new EventHandler(Muted_Interact);
@@ -204,14 +203,14 @@ namespace UnrealEstate.Screens
             {
                 if (UnrealEstateGame.Windowed)
                 {
-                    AddElement(new Button("WindowedOnButton", new Vector2(640 * Game.WidthMultiplier, 480 * Game.HeightMultiplier),
+                    AddElement<Button>(new Button("WindowedOnButton", new Vector2(640 * Game.WidthMultiplier, 480 * Game.HeightMultiplier),
                         Game.Renderer.ReturnCache().Texture<TexturePackerLoader.SpriteFrame>("WindowedOnButton"),
                         Game.Renderer.ReturnCache().Texture<TexturePackerLoader.SpriteFrame>("WindowedOnButton_Selected"),
                         this, new Vector2(0.6f), Game.WidthMultiplier, Game.HeightMultiplier)).Interact += new EventHandler(WindowedOnButton_Interact);
                 }
                 else
                 {
-                    AddElement(new Button("WindowedOffButton", new Vector2(640 * Game.WidthMultiplier, 480 * Game.HeightMultiplier),
+                    AddElement<Button>(new Button("WindowedOffButton", new Vector2(640 * Game.WidthMultiplier, 480 * Game.HeightMultiplier),
                         Game.Renderer.ReturnCache().Texture<TexturePackerLoader.SpriteFrame>("WindowedOffButton"),
                         Game.Renderer.ReturnCache().Texture<TexturePackerLoader.SpriteFrame>("WindowedOffButton_Selected"),
                         this, new Vector2(0.6f), Game.WidthMultiplier, Game.HeightMultiplier)).Interact += new EventHandler(WindowedOffButton_Interact);

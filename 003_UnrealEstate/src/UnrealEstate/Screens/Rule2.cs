@@ -27,7 +27,7 @@ namespace UnrealEstate.Screens
 
         public override void NavigationSetup()
         {
-            this.LayeredEntityList.Add(new Entity(Guid.NewGuid(), "RulesPage2", ImageType.Ground, new Vector2(UnrealEstateGame.ViewportWidth / 2, UnrealEstateGame.ViewportHeight / 2), 0.0f, 0.0f, new Vector2(1.5f * this.Game.WidthMultiplier, 1.5f * this.Game.HeightMultiplier), SpriteEffects.None, Color.White, true));
+            this.LayeredEntityList.Add(new Entity(Guid.NewGuid(), "RulesPage2", ImageType.SpriteFrame, new Vector2(UnrealEstateGame.ViewportWidth / 2, UnrealEstateGame.ViewportHeight / 2), 0.0f, 0.0f, new Vector2(1.5f * this.Game.WidthMultiplier, 1.5f * this.Game.HeightMultiplier), SpriteEffects.None, Color.White, true));
             if (this.newPlayer == true)
             {
                 Button buttonArrow = this.AddElement<Button>(new Button("GreenArrow", new Vector2(UnrealEstateGame.ViewportWidth / 2, (UnrealEstateGame.ViewportHeight / 2) + (300 * this.Game.HeightMultiplier)), this.Game.Renderer.ReturnCache().Texture<SpriteFrame>("GreenArrow"), this.Game.Renderer.ReturnCache().Texture<SpriteFrame>("GreenArrow"), this, new Vector2(0.75f), this.Game.WidthMultiplier, this.Game.HeightMultiplier));

@@ -27,7 +27,7 @@ namespace UnrealEstate.Screens
 
         public override void NavigationSetup()
         {
-            LayeredEntityList.Add(new Entity(Guid.NewGuid(), "RulesPage4", ImageType.Sprite, new Vector2(UnrealEstateGame.ViewportWidth / 2, UnrealEstateGame.ViewportHeight / 2), 0f, 0f, new Vector2(1.5f * Game.WidthMultiplier, 1.5f * Game.HeightMultiplier)));
+            LayeredEntityList.Add(new Entity(Guid.NewGuid(), "RulesPage4", ImageType.SpriteFrame, new Vector2(UnrealEstateGame.ViewportWidth / 2, UnrealEstateGame.ViewportHeight / 2), 0f, 0f, new Vector2(1.5f * Game.WidthMultiplier, 1.5f * Game.HeightMultiplier)));
 
             if (newPlayer)
             {

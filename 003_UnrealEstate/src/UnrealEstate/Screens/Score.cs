@@ -1,6 +1,6 @@
 using JallaNo.JaldeBex.GUI;
 using JallaNo.JaldeBex.GUI.Controls;
-using JallaNo.JaldeBex.GUI.ScreenUpdate;
+using static JallaNo.JaldeBex.GUI.ScreenUpdate;
 using JaldeBex.Rendering;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
@@ -35,12 +35,12 @@ namespace UnrealEstate.Screens
 
         public override void NavigationSetup()
         {
-            LayeredEntityList.Add(new Entity(Guid.NewGuid(), CardName + "6_Small", ImageType.Sprite, new Vector2(UnrealEstateGame.ViewportWidth / 2, UnrealEstateGame.ViewportHeight / 2), 0f, 0f, new Vector2(0.25f * Game.WidthMultiplier, 0.25f * Game.HeightMultiplier)));
-            LayeredEntityList.Add(new Entity(Guid.NewGuid(), CardName + "5_Small", ImageType.Sprite, new Vector2(UnrealEstateGame.ViewportWidth / 2, UnrealEstateGame.ViewportHeight / 2), 0f, 0f, new Vector2(0.25f * Game.WidthMultiplier, 0.25f * Game.HeightMultiplier)));
-            LayeredEntityList.Add(new Entity(Guid.NewGuid(), CardName + "4_Small", ImageType.Sprite, new Vector2(UnrealEstateGame.ViewportWidth / 2, UnrealEstateGame.ViewportHeight / 2), 0f, 0f, new Vector2(0.25f * Game.WidthMultiplier, 0.25f * Game.HeightMultiplier)));
-            LayeredEntityList.Add(new Entity(Guid.NewGuid(), CardName + "3_Small", ImageType.Sprite, new Vector2(UnrealEstateGame.ViewportWidth / 2, UnrealEstateGame.ViewportHeight / 2), 0f, 0f, new Vector2(0.25f * Game.WidthMultiplier, 0.25f * Game.HeightMultiplier)));
-            LayeredEntityList.Add(new Entity(Guid.NewGuid(), CardName + "2_Small", ImageType.Sprite, new Vector2(UnrealEstateGame.ViewportWidth / 2, UnrealEstateGame.ViewportHeight / 2), 0f, 0f, new Vector2(0.25f * Game.WidthMultiplier, 0.25f * Game.HeightMultiplier)));
-            LayeredEntityList.Add(new Entity(Guid.NewGuid(), CardName + "1_Small", ImageType.Sprite, new Vector2(UnrealEstateGame.ViewportWidth / 2, UnrealEstateGame.ViewportHeight / 2), 0f, 0f, new Vector2(0.25f * Game.WidthMultiplier, 0.25f * Game.HeightMultiplier)));
+            LayeredEntityList.Add(new Entity(Guid.NewGuid(), CardName + "6_Small", ImageType.SpriteFrame, new Vector2(UnrealEstateGame.ViewportWidth / 2, UnrealEstateGame.ViewportHeight / 2), 0f, 0f, new Vector2(0.25f * Game.WidthMultiplier, 0.25f * Game.HeightMultiplier)));
+            LayeredEntityList.Add(new Entity(Guid.NewGuid(), CardName + "5_Small", ImageType.SpriteFrame, new Vector2(UnrealEstateGame.ViewportWidth / 2, UnrealEstateGame.ViewportHeight / 2), 0f, 0f, new Vector2(0.25f * Game.WidthMultiplier, 0.25f * Game.HeightMultiplier)));
+            LayeredEntityList.Add(new Entity(Guid.NewGuid(), CardName + "4_Small", ImageType.SpriteFrame, new Vector2(UnrealEstateGame.ViewportWidth / 2, UnrealEstateGame.ViewportHeight / 2), 0f, 0f, new Vector2(0.25f * Game.WidthMultiplier, 0.25f * Game.HeightMultiplier)));
+            LayeredEntityList.Add(new Entity(Guid.NewGuid(), CardName + "3_Small", ImageType.SpriteFrame, new Vector2(UnrealEstateGame.ViewportWidth / 2, UnrealEstateGame.ViewportHeight / 2), 0f, 0f, new Vector2(0.25f * Game.WidthMultiplier, 0.25f * Game.HeightMultiplier)));
+            LayeredEntityList.Add(new Entity(Guid.NewGuid(), CardName + "2_Small", ImageType.SpriteFrame, new Vector2(UnrealEstateGame.ViewportWidth / 2, UnrealEstateGame.ViewportHeight / 2), 0f, 0f, new Vector2(0.25f * Game.WidthMultiplier, 0.25f * Game.HeightMultiplier)));
+            LayeredEntityList.Add(new Entity(Guid.NewGuid(), CardName + "1_Small", ImageType.SpriteFrame, new Vector2(UnrealEstateGame.ViewportWidth / 2, UnrealEstateGame.ViewportHeight / 2), 0f, 0f, new Vector2(0.25f * Game.WidthMultiplier, 0.25f * Game.HeightMultiplier)));
 
             AddElement<TextLabel>(new TextLabel("Score", ((MainGame)Game.GameScreen).GameStateProcessor.LastPointsScored.ToString(), "Debug", new Point((int)(UnrealEstateGame.ViewportWidth / 2 - (10f * Game.WidthMultiplier)), UnrealEstateGame.ViewportHeight / 2), Color.White, this, new Vector2(1.5f), Game.WidthMultiplier, Game.HeightMultiplier));
         }

@@ -8,18 +8,10 @@ using UnrealEstate.Cards;
 using JallaNo.Spoke.FieldObjects;
 using JallaNo.Spoke.Shuffle;
 using JallaNo.Spoke.MasterObjects;
-using JallaNo.Spoke.HandStates;
 using JaldeBex.MathUtils;
-using JallaNo.Spoke.Cards.PropBoardCards;
 using JallaNo.JaldeBex.GUI;
-using JallaNo.JaldeBex.GUI.GUIObjects;
-using JallaNo.Spoke.Cards;
-using JallaNo.Spoke.Group;
 using System.Linq;
-using Microsoft.Xna.Framework.Storage;
 using Microsoft.Xna.Framework.Graphics;
-using JaldeBex.Input;
-using ATCollections.Queue;
 
 
 namespace UnrealEstate

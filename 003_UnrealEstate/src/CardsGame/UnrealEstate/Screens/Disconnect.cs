@@ -21,10 +21,10 @@ namespace UnrealEstate.Screens
 
         public override void NavigationSetup()
         {
-            LayeredEntityList.Add(new Entity(Guid.NewGuid(), "PopupBackground3", ImageType.Image, new Vector2(UnrealEstateGame.ViewportWidth/2 - 150*Game.WidthMultiplier, UnrealEstateGame.ViewportHeight -350*Game.HeightMultiplier),  0, 100, new Vector2(1*Game.WidthMultiplier, 1*Game.HeightMultiplier), SpriteEffects.None, Color.White, true));
+            LayeredEntityList.Add(new Entity(Guid.NewGuid(), "PopupBackground3", ImageType.Texture2D, new Vector2(UnrealEstateGame.ViewportWidth/2 - 150*Game.WidthMultiplier, UnrealEstateGame.ViewportHeight -350*Game.HeightMultiplier),  0, 100, new Vector2(1*Game.WidthMultiplier, 1*Game.HeightMultiplier), SpriteEffects.None, Color.White, true));
 
             AddElement(new TextLabel("AiTakeOver", "You lost connection to the server", "Debug", new Point((int)(UnrealEstateGame.ViewportWidth / 2-120*Game.WidthMultiplier), (int)(UnrealEstateGame.ViewportHeight - 345 * Game.HeightMultiplier)), Color.White, this, new Vector2(0.5f), Game.WidthMultiplier, Game.HeightMultiplier));
-            var Ok = AddElement(new Button("OK", new Vector2(UnrealEstateGame.ViewportWidth / 2, UnrealEstateGame.ViewportHeight - 250 * Game.HeightMultiplier), Game.Renderer.ReturnCache().Texture<SpriteFrame>("OK"), Game.Renderer.ReturnCache().Texture<SpriteFrame>("OK_Selected"), this, new Vector2(1), Game.WidthMultiplier, Game.HeightMultiplier));
+            var Ok = AddElement<Button>(new Button("OK", new Vector2(UnrealEstateGame.ViewportWidth / 2, UnrealEstateGame.ViewportHeight - 250 * Game.HeightMultiplier), Game.Renderer.ReturnCache().Texture<SpriteFrame>("OK"), Game.Renderer.ReturnCache().Texture<SpriteFrame>("OK_Selected"), this, new Vector2(1), Game.WidthMultiplier, Game.HeightMultiplier));
             Ok.Interact += Ok_Interact;
         }
 

@@ -15,7 +15,7 @@ namespace UnrealEstate
         #region Initialization
 
         public SpecialCard(string pileName, Vector2 position, float rotation, bool frontFacing, float widthMultiplier, float heightMultiplier)
-            : base(pileName, position, rotation, frontFacing)
+            : base(pileName, position, rotation, frontFacing, 0)
         {
             WidthMultiplier = widthMultiplier;
             HeightMultiplier = heightMultiplier;
@@ -37,7 +37,7 @@ namespace UnrealEstate
                 int j = 0;
                 foreach (Card card in Cards[key])
                 {
-                    if (card.CardAnimationState == Card.CardAnimationStateEnum.Idle)
+                    if (card.CardAnimationState == Card.AnimationState.None)
                     {
                         var cardPositionX = (int)(190 * card.WidthMultiplier);
                         //Flip the card accordingly

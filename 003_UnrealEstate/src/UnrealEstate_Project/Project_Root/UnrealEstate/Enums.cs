@@ -1,6 +1,5 @@
 using System.Linq;
 using ExitGames.Client.Photon.LoadBalancing;
-using JallaNo.JaldeBex.Networking;
 
 namespace UnrealEstate
 {

@@ -1,7 +1,6 @@
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using JallaNo.Spoke.MasterObjects;
-using JallaNo.JaldeBex.Systems.Input;
 using JallaNo.Spoke.Rendering;
 using JallaNo.Spoke.FieldObjects;
 using UnrealEstate.StateHandling;

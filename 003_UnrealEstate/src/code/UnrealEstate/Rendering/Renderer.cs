@@ -102,7 +102,7 @@ namespace JallaNo.Spoke.Rendering
                         {
                             pos = new Vector2(150f, 62f);
 
-                            if (gameScreen.GameType == GameTypes.TwoPlayer)
+                            if (gameScreen.GameType == GameType.TwoPlayer)
                             {
                                 leftName = p.Name;
                             }
@@ -121,7 +121,7 @@ namespace JallaNo.Spoke.Rendering
                                       0f, Vector2.Zero, new Vector2(.5f * Game.WidthMultiplier, .5f * Game.HeightMultiplier), SpriteEffects.None, 0.0f);
                     }
                 }
-                if (gameScreen.GameType == GameTypes.TwoPlayer)
+                if (gameScreen.GameType == GameType.TwoPlayer)
                 {
                     fieldBatch.DrawString(Font, leftName, new Vector2(UnrealEstateGame.ViewportWidth / 2 - Font.MeasureString(leftName).X / 2, 75f * Game.HeightMultiplier), Color.Black,0f, Vector2.Zero, new Vector2(1f * Game.WidthMultiplier, 1f * Game.HeightMultiplier), SpriteEffects.None, 0.0f);
                 }
@@ -144,7 +144,7 @@ namespace JallaNo.Spoke.Rendering
                     {
                         foreach (Card card in visiblePile.getAllCardsAsList())
                         {
-                            if (card.CardAnimationState != CardAnimationState.Locked)
+                            if (card.CardAnimationState != Card.AnimationState.None)
                             {
                                 animatingCards.Add(card);
                             }

@@ -1,8 +1,5 @@
 using JallaNo.JaldeBex.GUI;
 using JallaNo.Spoke.MasterObjects;
-using JallaNo.Spoke.Placeholder;
-using JallaNo.Spoke.Rules;
-using JallaNo.Spoke.Rules.Card;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using System;

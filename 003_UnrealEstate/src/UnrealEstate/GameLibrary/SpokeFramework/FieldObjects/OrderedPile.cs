@@ -1,5 +1,4 @@
 using JallaNo.Spoke.FieldObjects;
-using JallaNo.Spoke.Placeholder;
 using JallaNo.Spoke.Shuffle;
 using Microsoft.Xna.Framework;
 using System.Collections.Generic;

@@ -109,14 +109,14 @@ namespace JallaNo.Spoke.FieldObjects {
                 if (card.ParentPile.Name == "SpecialCard")
                     continue;
 
-                if (card.ParentPile.Name == "PropBoard" && card.CardAnimationState == Card.AnimationState.Normal) {
+                if (card.ParentPile.Name == "PropBoard" && card.CardAnimationState == Card.AnimationState.None) {
                     card.FrontFacing = this.FrontFacing;//FAIRYHOUSECHECK
                     card.Position = new Vector2(Position.X + ((float)(67.5f) * card.WidthMultiplier) + CardOffset * offsetIndex, Position.Y + ((float)(95)*card.HeightMultiplier));
                     card.StartingPosition = card.Position;
                     
                     offsetIndex++;
 
-                } else if (card.CardAnimationState == Card.AnimationState.Normal) {
+                } else if (card.CardAnimationState == Card.AnimationState.None) {
                     card.FrontFacing = this.FrontFacing;//FAIRYHOUSECHECK
                     if (card.Rotation == 1.5708f) {
 
@@ -428,7 +428,7 @@ namespace JallaNo.Spoke.FieldObjects {
                         }
                        
 
-                        Matrix rotationMat2 = Matrix.CreateRotationZ(JaldeBex.MathUtils.VectorMath.AngleBetweenTwoVectors(cardClicked.Position, cardClicked.Destination));
+                        Matrix rotationMat2 = Matrix.CreateRotationZ(global::JaldeBex.MathUtils.VectorMath.AngleBetweenTwoVectors(cardClicked.Position, cardClicked.Destination));
                         Vector2 newVelocity2 = Vector2.Transform(new Vector2(-550, 0), rotationMat2);
                         cardClicked.Velocity = newVelocity2;
 
@@ -494,7 +494,7 @@ namespace JallaNo.Spoke.FieldObjects {
                             
                            
 
-                            Matrix rotationMat2 = Matrix.CreateRotationZ(JaldeBex.MathUtils.VectorMath.AngleBetweenTwoVectors(cardClicked.Position, cardClicked.Destination));
+                            Matrix rotationMat2 = Matrix.CreateRotationZ(global::JaldeBex.MathUtils.VectorMath.AngleBetweenTwoVectors(cardClicked.Position, cardClicked.Destination));
                             Vector2 newVelocity2 = Vector2.Transform(new Vector2(-550, 0), rotationMat2);
                             cardClicked.Velocity = newVelocity2;
 
@@ -621,7 +621,7 @@ namespace JallaNo.Spoke.FieldObjects {
 
 
                                     if (hasCards) {
-                                        if (main.CurrentPlayer.Type == PlayerType.Human) {
+                                        if (main.CurrentPlayer.Type == PlayerType.Local) {
                                             GroupedPile hand = main.CurrentPlayer.handReference;
 
                                             main.Table.GetPile("PropBoard").Clickable = false;
@@ -650,7 +650,7 @@ namespace JallaNo.Spoke.FieldObjects {
                             SpecialCard scs = (SpecialCard)main.Table.GetPile("SpecialCard");
 
                             //Some of these special cards trigger animation, it's handled in GameState.Process()
-                            Matrix rotationMat = Matrix.CreateRotationZ(JaldeBex.MathUtils.VectorMath.AngleBetweenTwoVectors(cardClicked.Position, scs.Position));
+                            Matrix rotationMat = Matrix.CreateRotationZ(global::JaldeBex.MathUtils.VectorMath.AngleBetweenTwoVectors(cardClicked.Position, scs.Position));
                             Vector2 newVelocity = Vector2.Transform(new Vector2(-550, 0), rotationMat);
                             cardClicked.Velocity = newVelocity;
 
