@@ -29,7 +29,7 @@ SHEETS = {
                + [(n, (360, 80), "#20b2aa") for n in ["EasyButton", "NormalButton", "HardButton"]]
                + button(["ExitButton", "SinglePlayer", "MultiPlayer", "Back", "2Player", "3Player", "4Player",
                          "MainMenu", "PlayAgain"], (360, 80), "#1e90ff")
-               + [("TextBox", (500, 80), "#ffffff"), ("KeyboardButtonSmall", (50, 50), "#dcdcdc"),
+               + [("TextBox", (300, 60), "#ffffff"), ("KeyboardButtonSmall", (50, 50), "#dcdcdc"),
                   ("KeyboardButtonMedium", (100, 50), "#dcdcdc"), ("KeyboardButtonLarge", (300, 50), "#dcdcdc"),
                   ("Coin_Small", (64, 64), "#ffd700"), ("RulesButton", (80, 120), "#32cd32"),
                   ("RulesButton_Right", (80, 120), "#32cd32"), ("RightGreenArrowButton", (120, 80), "#32cd32"),
