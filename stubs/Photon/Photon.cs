@@ -188,6 +188,13 @@ namespace ExitGames.Client.Photon.LoadBalancing
             OnStateChangeAction?.Invoke(state);
         });
 
+        // An operation changes the state at once, so that it is not sent twice; the client hears of it on Service()
+        private void ChangeState(ClientState state)
+        {
+            State = state;
+            PostState(state);
+        }
+
         public bool ConnectToRegionMaster(string region)
         {
             if (State != ClientState.PeerCreated && State != ClientState.Disconnected)
@@ -214,12 +221,15 @@ namespace ExitGames.Client.Photon.LoadBalancing
         {
             if (State != ClientState.ConnectedToMaster && State != ClientState.JoinedLobby)
                 return false;
-            PostState(ClientState.Joining);
+            ChangeState(ClientState.Joining);
             var room = Cloud.FindRandom(expectedMaxPlayers, lobby, sqlLobbyFilter);
             if (room == null)
-            {
-                Post(() => OnOperationResponse(new OperationResponse { OperationCode = OperationCode.JoinRandomGame, ReturnCode = ErrorCode.NoRandomMatchFound, DebugMessage = "No match found" }));
-                PostState(ClientState.ConnectedToMaster);
+            {   // back on the master server, where the game may create a room instead
+                Post(() =>
+                {
+                    State = ClientState.ConnectedToMaster;
+                    OnOperationResponse(new OperationResponse { OperationCode = OperationCode.JoinRandomGame, ReturnCode = ErrorCode.NoRandomMatchFound, DebugMessage = "No match found" });
+                });
                 return true;
             }
             Enter(room, OperationCode.JoinRandomGame);
@@ -230,7 +240,7 @@ namespace ExitGames.Client.Photon.LoadBalancing
         {
             if (State != ClientState.ConnectedToMaster && State != ClientState.JoinedLobby)
                 return false;
-            PostState(ClientState.Joining);
+            ChangeState(ClientState.Joining);
             Enter(Cloud.Create(roomName, options, lobby), OperationCode.CreateGame);
             return true;
         }
@@ -284,6 +294,7 @@ namespace ExitGames.Client.Photon.LoadBalancing
                 CurrentRoom = null;
             }
             inbox.Clear();
+            State = ClientState.Disconnected;
             PostState(ClientState.Disconnecting);
             PostState(ClientState.Disconnected);
         }

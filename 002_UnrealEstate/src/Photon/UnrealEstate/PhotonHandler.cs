@@ -71,7 +71,7 @@ namespace UnrealEstate.Networking
             roomOptions.CustomRoomProperties = new System.Collections.Hashtable { { "C0", "UNREAL_ESTATE" }, { "C1", maxPlayers } };
             roomOptions.CustomRoomPropertiesForLobby = new string[] { "C0", "C1" };
             TypedLobby unrealLobby = new TypedLobby("UnrealLobby", LobbyType.SqlLobby);
-            ((MainGame)game.GameScreen).GamesState = GameStates.NetworkWait;
+            ((MainGame)game.GameScreen).GamesState = GameStates.JoiningRoom;
             return OpCreateRoom(roomName, roomOptions, unrealLobby);
         }
 
@@ -262,8 +262,85 @@ namespace UnrealEstate.Networking
             base.OnEvent(photonEvent);
         }
 
+        /// <summary>
+        /// Applies the game messages that OnEvent queued, up to the first card play or no play: the game takes
+        /// the next one once that has been resolved.
+        /// </summary>
         public void ProcessMessage()
         {
+            MainGame main = (MainGame)game.GameScreen;
+            while (MessageQueue.Count > 0)
+            {
+                EventData photonEvent = (EventData)MessageQueue.Dequeue();
+                object eventData;
+                if (photonEvent.Parameters == null || !photonEvent.Parameters.TryGetValue(this.EventDataKey, out eventData) || eventData == null)
+                    continue;
+                string message = eventData.ToString();
+
+                switch ((MessageTypes)photonEvent.Code)
+                {
+                    case MessageTypes.PlayerDeclaration:
+                        PlayerDeclaration declaration = new PlayerDeclaration(message);
+                        if (!main.PlayerDeclarations.Any(pd => pd.PlayerId == declaration.PlayerId))
+                            main.PlayerDeclarations.Add(declaration);
+                        break;
+                    case MessageTypes.InitGame:
+                        string[] seedAndOrder = message.Split(',');
+                        main.GameSeed = int.Parse(seedAndOrder[0]);
+                        main.PlayerOrder = seedAndOrder.Skip(1).Select(Guid.Parse).ToList();
+                        main.GameStateProcessor.CanInitializeGame = true;
+                        break;
+                    case MessageTypes.Ack:
+                        main.WaitingForAcksFrom.Remove(new Ack(message).PlayerName);
+                        break;
+                    case MessageTypes.PlayAgain:
+                        PlayAgain playAgain = new PlayAgain(message);
+                        if (!PlayAgainMessages.Add(playAgain.MessageId))
+                            break;
+                        if (playAgain.Rematch)
+                            main.PlayAgainCounter++;
+                        else
+                            main.LeftGame++;
+                        break;
+                    case MessageTypes.NoPlay:
+                        main.GameStateProcessor.LastPointsScored = 0;
+                        main.GamesState = GameStates.EndTurn;
+                        return;
+                    default:
+                        CardPlayed played = new CardPlayed(message);
+                        RaiseEventToOthers((byte)MessageTypes.Ack, new Ack(main.LocalPlayer.ID.ToString(), played.MessageId).ToMessage(), true);
+                        if (main.CardPlayedMessages.ContainsKey(played.MessageId))
+                            break;
+                        main.CardPlayedMessages.Add(played.MessageId, played);
+                        PlayRemoteCard(main, played);
+                        return;
+                }
+            }
+        }
+
+        public HashSet<Guid> PlayAgainMessages { get; } = new HashSet<Guid>();
+
+        // Plays the card on this table as the remote player did, through the same click handling.
+        private void PlayRemoteCard(MainGame main, CardPlayed played)
+        {
+            JallaNo.Spoke.MasterObjects.Player player = main.PlayerIndexer.GetPlayerById(played.PlayerId);
+            Card card = main.Table.Piles.Values.SelectMany(pile => pile.getAllCardsAsList()).First(c => c.CardId == played.CardId);
+            GameStates state = main.GamesState;
+
+            if ((state == GameStates.FairyHouse || state == GameStates.FairyHouse_OrcOutpost
+                || state == GameStates.Discarding || state == GameStates.Discarding_OrcOutpost)
+                && player.handReference.ContainsCardId(card.CardId))
+            {   // the card the remote player discarded to a Fairy House
+                player.handReference.RemoveCards(card, false);
+                return;
+            }
+            if ((state == GameStates.ThievesGuild || state == GameStates.ThievesGuild_OrcOutpost)
+                && main.GameStateProcessor.subState == SubStates.SelectHand)
+            {   // the hand the remote player chose before the card
+                card.ParentPile.OnClick(game, player.ID, card);
+            }
+            card.Selected = true;
+            card.ParentPile.OnClick(game, player.ID, card);
         }
 
         public void CloseRoom()

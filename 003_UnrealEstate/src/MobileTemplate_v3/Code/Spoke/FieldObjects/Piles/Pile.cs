@@ -703,7 +703,7 @@ namespace JallaNo.Spoke.FieldObjects {
                             //add the players to wait for
                             foreach (var player in main.Players) {
                                 if (main.LocalPlayer != player && player.Type == PlayerType.Remote) {
-                                    main.WaitingForAcksFrom.Add(player.Name);
+                                    main.WaitingForAcksFrom.Add(player.ID.ToString());
                                 }
                             }
 

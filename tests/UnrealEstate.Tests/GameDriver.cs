@@ -1,0 +1,54 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using JallaNo.JaldeBex.GUI;
+using JallaNo.Spoke.FieldObjects;
+using UnrealEstate.Screens;
+
+namespace UnrealEstate.Tests
+{
+    /// <summary>
+    /// Plays the local player's part the way a player clicks: a button is pressed through its Interact event,
+    /// a card through Card.OnClick, twice (select, then play), as MainGame does on a mouse click.
+    /// </summary>
+    public static class GameDriver
+    {
+        public static void Press(Screen screen, string elementName)
+        {
+            ((Control)screen.Elements.First(e => e.Name == elementName)).OnInteract(null);
+        }
+
+        public static void Click(UnrealEstateGame game, Card card)
+        {
+            var main = (MainGame)game.GameScreen;
+            card.OnClick(game, main.LocalPlayer.ID, card);
+            if (main.GamesState == GameStates.PlayerTurn || main.GamesState.ToString().StartsWith("Discarding"))
+                card.OnClick(game, main.LocalPlayer.ID, card);
+        }
+
+        // One move of the local player when the game waits for it: a card from the proposal board, else a set
+        // from the hand that the scrap pile scores, or a card to discard.
+        public static void PlayLocalTurn(UnrealEstateGame game)
+        {
+            var main = (MainGame)game.GameScreen;
+            if (main.PauseInput || main.LocalPlayer == null)
+                return;
+            var hand = main.LocalPlayer.handReference.getAllCardsAsList();
+            if (main.GamesState == GameStates.Discarding || main.GamesState == GameStates.Discarding_OrcOutpost)
+            {
+                if (hand.Count > 0)
+                    Click(game, hand[0]);
+                return;
+            }
+            if (main.GamesState != GameStates.PlayerTurn || main.PlayerTurnQueue.Count == 0
+                || main.PlayerTurnQueue.Peek() != main.LocalPlayer || main.GameStateProcessor.subState == SubStates.WaitForPlayerInput)
+                return;
+            var scrap = (ScrapPile)main.Table.GetPile("Scrap");
+            var propBoard = main.Table.GetPile("PropBoard").getAllCardsAsList();
+            Card card = propBoard.FirstOrDefault(c => !c.MetaData.ContainsKey("Special")) ?? propBoard.FirstOrDefault()
+                ?? hand.FirstOrDefault(c => scrap.Cards.ContainsKey(c.Name) && !c.MetaData.ContainsKey("Special"));
+            if (card != null)
+                Click(game, card);
+        }
+    }
+}
