@@ -18,12 +18,13 @@ namespace UnrealEstate.Tests
             ((Control)screen.Elements.First(e => e.Name == elementName)).OnInteract(null);
         }
 
+        // A card acts on the click that finds it selected; the click before selects it
         public static void Click(UnrealEstateGame game, Card card)
         {
             var main = (MainGame)game.GameScreen;
-            card.OnClick(game, main.LocalPlayer.ID, card);
-            if (main.GamesState == GameStates.PlayerTurn || main.GamesState.ToString().StartsWith("Discarding"))
+            if (!card.Selected)
                 card.OnClick(game, main.LocalPlayer.ID, card);
+            card.OnClick(game, main.LocalPlayer.ID, card);
         }
 
         // One move of the local player when the game waits for it: a card from the proposal board, else a set
@@ -40,6 +41,11 @@ namespace UnrealEstate.Tests
                     Click(game, hand[0]);
                 return;
             }
+            if (main.PlayerTurnQueue.Count > 0 && main.PlayerTurnQueue.Peek() == main.LocalPlayer && main.GamesState != GameStates.PlayerTurn)
+            {
+                PlaySpecialCard(game, main);
+                return;
+            }
             if (main.GamesState != GameStates.PlayerTurn || main.PlayerTurnQueue.Count == 0
                 || main.PlayerTurnQueue.Peek() != main.LocalPlayer || main.GameStateProcessor.subState == SubStates.WaitForPlayerInput)
                 return;
@@ -47,6 +53,27 @@ namespace UnrealEstate.Tests
             var propBoard = main.Table.GetPile("PropBoard").getAllCardsAsList();
             Card card = propBoard.FirstOrDefault(c => !c.MetaData.ContainsKey("Special")) ?? propBoard.FirstOrDefault()
                 ?? hand.FirstOrDefault(c => scrap.Cards.ContainsKey(c.Name) && !c.MetaData.ContainsKey("Special"));
+            if (card != null)
+                Click(game, card);
+        }
+
+        // The choice a special card the local player played waits for
+        private static void PlaySpecialCard(UnrealEstateGame game, MainGame main)
+        {
+            var state = main.GamesState.ToString();
+            var subState = main.GameStateProcessor.subState;
+            var propBoard = main.Table.GetPile("PropBoard").getAllCardsAsList();
+            var scrap = (ScrapPile)main.Table.GetPile("Scrap");
+            IEnumerable<Card> candidates = Enumerable.Empty<Card>();
+            if (state.StartsWith("ThievesGuild") && (subState == SubStates.SelectHand || subState == SubStates.SelectCardInHand))
+                candidates = main.Players.Where(p => p != main.LocalPlayer).SelectMany(p => p.handReference.getAllCardsAsList());
+            else if ((state.StartsWith("Airship") || state.StartsWith("GnomishSteamworks")) && subState == SubStates.WaitForScrapCardPlayed)
+                candidates = scrap.getAllCardsAsList();
+            else if (state == "OgreTent" && subState == SubStates.WaitForPlayerToPullFromProp)
+                candidates = propBoard.Where(c => scrap.Cards.ContainsKey(c.Name));
+            else if (state == "OrcOutpost" && subState == SubStates.WaitForPlayerToPullFromProp)
+                candidates = propBoard;
+            var card = candidates.FirstOrDefault();
             if (card != null)
                 Click(game, card);
         }

@@ -263,12 +263,14 @@ namespace UnrealEstate.Networking
         }
 
         /// <summary>
-        /// Applies the game messages that OnEvent queued, up to the first card play or no play: the game takes
-        /// the next one once that has been resolved.
+        /// Applies the game messages that OnEvent queued. Card plays and no plays are applied in the order they came,
+        /// one a call, once this table has reached the turn they belong to; they wait in the queue until then.
         /// </summary>
         public void ProcessMessage()
         {
             MainGame main = (MainGame)game.GameScreen;
+            System.Collections.Queue waiting = new System.Collections.Queue();
+            bool played = false;
             while (MessageQueue.Count > 0)
             {
                 EventData photonEvent = (EventData)MessageQueue.Dequeue();
@@ -302,20 +304,48 @@ namespace UnrealEstate.Networking
                         else
                             main.LeftGame++;
                         break;
-                    case MessageTypes.NoPlay:
-                        main.GameStateProcessor.LastPointsScored = 0;
-                        main.GamesState = GameStates.EndTurn;
-                        return;
                     default:
-                        CardPlayed played = new CardPlayed(message);
-                        RaiseEventToOthers((byte)MessageTypes.Ack, new Ack(main.LocalPlayer.ID.ToString(), played.MessageId).ToMessage(), true);
-                        if (main.CardPlayedMessages.ContainsKey(played.MessageId))
+                        if (played || waiting.Count > 0 || !ReadyFor(main, photonEvent, message))
+                        {
+                            waiting.Enqueue(photonEvent);
                             break;
-                        main.CardPlayedMessages.Add(played.MessageId, played);
-                        PlayRemoteCard(main, played);
-                        return;
+                        }
+                        played = true;
+                        if (photonEvent.Code == (byte)MessageTypes.NoPlay)
+                        {
+                            main.GameStateProcessor.LastPointsScored = 0;
+                            main.GamesState = GameStates.EndTurn;
+                            break;
+                        }
+                        CardPlayed cardPlayed = new CardPlayed(message);
+                        RaiseEventToOthers((byte)MessageTypes.Ack, new Ack(main.LocalPlayer.ID.ToString(), cardPlayed.MessageId).ToMessage(), true);
+                        if (main.CardPlayedMessages.ContainsKey(cardPlayed.MessageId))
+                        {
+                            played = false; // a resend of a play already applied: only acked again
+                            break;
+                        }
+                        main.CardPlayedMessages.Add(cardPlayed.MessageId, cardPlayed);
+                        PlayRemoteCard(main, cardPlayed);
+                        break;
                 }
             }
+            MessageQueue = waiting;
+        }
+
+        // A card play belongs to its player's turn, a discard to a Fairy House any player played; a no play to a remote turn
+        private bool ReadyFor(MainGame main, EventData photonEvent, string message)
+        {
+            GameStates state = main.GamesState;
+            if (main.PlayerTurnQueue.Count == 0 || state == GameStates.StartGame || state == GameStates.StartRound || state == GameStates.ResolveRound
+                || state == GameStates.EndTurn || state == GameStates.Scoring || state == GameStates.WaitingForAcks)
+                return false;
+            if (photonEvent.Code == (byte)MessageTypes.NoPlay)
+                return main.PlayerTurnQueue.Peek().Type == PlayerType.Remote;
+            CardPlayed cardPlayed = new CardPlayed(message);
+            return main.CardPlayedMessages.ContainsKey(cardPlayed.MessageId)
+                || main.PlayerTurnQueue.Peek().ID == cardPlayed.PlayerId
+                || state == GameStates.FairyHouse || state == GameStates.FairyHouse_OrcOutpost
+                || state == GameStates.Discarding || state == GameStates.Discarding_OrcOutpost;
         }
 
         public HashSet<Guid> PlayAgainMessages { get; } = new HashSet<Guid>();

@@ -29,15 +29,23 @@ namespace UnrealEstate
         {
             var configs = new Configurations();
             configs.Load();
-
-            UnrealEstate = new UnrealEstateGame(this, graphics.PreferredBackBufferWidth, graphics.PreferredBackBufferHeight, Content, GraphicsDevice, new TitleContainerFileIO());
-            UnrealEstate.Configs = configs;
-            UnrealEstate.PhotonHandler = new PhotonHandler(UnrealEstate);
-            UnrealEstate.WindowsBuild = true;
-            UnrealEstate.LinuxBuild = OperatingSystem.IsLinux();
-            UnrealEstate.LoadContent();
-            UnrealEstate.AddEnterNameScreen();
+            UnrealEstate = CreateUnrealEstate(configs);
             ApplyWindowed();
+        }
+
+        /// <summary>
+        /// Creates the game on this host with the given configuration, loaded and showing its first screens.
+        /// </summary>
+        public UnrealEstateGame CreateUnrealEstate(Configurations configs)
+        {
+            var game = new UnrealEstateGame(this, graphics.PreferredBackBufferWidth, graphics.PreferredBackBufferHeight, Content, GraphicsDevice, new TitleContainerFileIO());
+            game.Configs = configs;
+            game.PhotonHandler = new PhotonHandler(game);
+            game.WindowsBuild = true;
+            game.LinuxBuild = OperatingSystem.IsLinux();
+            game.LoadContent();
+            game.AddEnterNameScreen();
+            return game;
         }
 
         protected override void Update(GameTime gameTime)

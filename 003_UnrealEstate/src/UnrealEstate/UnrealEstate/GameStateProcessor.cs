@@ -414,10 +414,9 @@ namespace UnrealEstate
             {
                 foreach (Player player in ((MainGame)Game.GameScreen).Players)
                 {
-                    ((MainGame)Game.GameScreen).GetPlayersHand(player.ID.ToString()).AddCard
-                        (
-                            deck.DealOutCard()
-                        );
+                    Card dealt = deck.DealOutCard();
+                    dealt.PlayerRef = player;
+                    ((MainGame)Game.GameScreen).GetPlayersHand(player.ID.ToString()).AddCard(dealt);
                 }
             }
 
