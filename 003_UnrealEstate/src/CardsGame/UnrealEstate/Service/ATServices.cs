@@ -7,13 +7,18 @@ namespace UnrealEstate.Service
     {
         private static readonly HttpClient client = new HttpClient();
 
+        /// <summary>
+        /// Where the stats web service answers; each call posts to this address followed by its own name.
+        /// </summary>
+        public static string ServiceAddress { get; set; } = "http://stats-service.example/api/ATServices/";
+
         public static async Task UpdateUserAsync(string thing, string id, string nickName, string email)
         {
             var values = new System.Collections.Generic.Dictionary<string, string> {{"thing", thing}, {"id", id}, {"nickName", nickName}, {"email", email}};
 
             var content = new FormUrlEncodedContent(values);
 
-            var response = await client.PostAsync("http://stats-service.example/api/ATServices/UserUpdate", content);
+            var response = await client.PostAsync(ServiceAddress + "UserUpdate", content);
 
             // Get the response.
             await response.Content.ReadAsStringAsync();
@@ -25,7 +30,7 @@ namespace UnrealEstate.Service
 
             var content = new FormUrlEncodedContent(values);
 
-            var response = await client.PostAsync("http://stats-service.example/api/ATServices/UnrealEstateCreateEvent", content);
+            var response = await client.PostAsync(ServiceAddress + "UnrealEstateCreateEvent", content);
 
             // Get the response.
             await response.Content.ReadAsStringAsync();
@@ -37,7 +42,7 @@ namespace UnrealEstate.Service
 
             var content = new FormUrlEncodedContent(values);
 
-            var response = await client.PostAsync("http://stats-service.example/api/ATServices/UnrealEstateUpdateV2", content);
+            var response = await client.PostAsync(ServiceAddress + "UnrealEstateUpdateV2", content);
 
             // Get the response.
             await response.Content.ReadAsStringAsync();
