@@ -11,7 +11,7 @@ namespace UnrealEstate.Tests
     public class ContentTests
     {
         [Fact]
-        public void FramesComeFromTheSheetAndItsFrameListAndDrawWhereTheirElementsBoundingBoxSays()
+        public void FramesComeFromTheSheetAndItsFrameListAndDrawWhereTheirElementsBoundingBoxSays() => GameThread.Run(() =>
         {
             using (var home = new TestHome())
             {
@@ -48,10 +48,10 @@ namespace UnrealEstate.Tests
                     }
                 }
             }
-        }
+        });
 
         [Fact]
-        public void KeysThatNoSheetOrCacheHoldsAreReported()
+        public void KeysThatNoSheetOrCacheHoldsAreReported() => GameThread.Run(() =>
         {
             using (var home = new TestHome())
             {
@@ -66,6 +66,6 @@ namespace UnrealEstate.Tests
                     Assert.ThrowsAny<Exception>(() => cache.Texture("NotInTheSheet"));
                 }
             }
-        }
+        });
     }
 }

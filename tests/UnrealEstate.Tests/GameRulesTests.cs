@@ -57,7 +57,7 @@ namespace UnrealEstate.Tests
         }
 
         [Fact]
-        public void PlayingASetScoresScrapCountTimesValueTimesSetSize()
+        public void PlayingASetScoresScrapCountTimesValueTimesSetSize() => GameThread.Run(() =>
         {
             using (var home = new TestHome())
             {
@@ -83,10 +83,10 @@ namespace UnrealEstate.Tests
                     Assert.Equal(GameStates.Scoring, main.GamesState);
                 }
             }
-        }
+        });
 
         [Fact]
-        public void CardsThatCannotBePlayedStayInTheHand()
+        public void CardsThatCannotBePlayedStayInTheHand() => GameThread.Run(() =>
         {
             using (var home = new TestHome())
             {
@@ -115,10 +115,10 @@ namespace UnrealEstate.Tests
                     Assert.Contains(armory, hand.getAllCardsAsList());
                 }
             }
-        }
+        });
 
         [Fact]
-        public void AnEmptyDeckMakesTheNextRoundTheLastAndThenTheGameEnds()
+        public void AnEmptyDeckMakesTheNextRoundTheLastAndThenTheGameEnds() => GameThread.Run(() =>
         {
             using (var home = new TestHome())
             {
@@ -135,6 +135,6 @@ namespace UnrealEstate.Tests
                     Assert.True(lastCardPlays);
                 }
             }
-        }
+        });
     }
 }

@@ -65,7 +65,7 @@ namespace UnrealEstate.Tests
         }
 
         [Fact]
-        public void TwoClientsMeetInOneRoomPlayTheSameGameAndStartARematch()
+        public void TwoClientsMeetInOneRoomPlayTheSameGameAndStartARematch() => GameThread.Run(() =>
         {
             using (var home = new TestHome())
             {
@@ -130,10 +130,10 @@ namespace UnrealEstate.Tests
                     }
                 }
             }
-        }
+        });
 
         [Fact]
-        public void ClientAloneLeavesItsRoomAfterThirtySeconds()
+        public void ClientAloneLeavesItsRoomAfterThirtySeconds() => GameThread.Run(() =>
         {
             using (var home = new TestHome())
             {
@@ -160,6 +160,6 @@ namespace UnrealEstate.Tests
                     }
                 }
             }
-        }
+        });
     }
 }

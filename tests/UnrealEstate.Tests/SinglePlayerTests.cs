@@ -10,7 +10,7 @@ namespace UnrealEstate.Tests
     public class SinglePlayerTests
     {
         [Fact]
-        public void TwoPlayerGameRunsFromTheDealToTheEndWithConsistentScores()
+        public void TwoPlayerGameRunsFromTheDealToTheEndWithConsistentScores() => GameThread.Run(() =>
         {
             using (var home = new TestHome())
             {
@@ -51,6 +51,6 @@ namespace UnrealEstate.Tests
                     Assert.Equal(expected, lines.Select(l => l.Substring(l.IndexOf(' ') + 1).Trim()).ToList());
                 }
             }
-        }
+        });
     }
 }

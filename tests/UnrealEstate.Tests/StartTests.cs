@@ -10,7 +10,7 @@ namespace UnrealEstate.Tests
     public class StartTests
     {
         [Fact]
-        public void MainMenuComesUpWithTheSavedNameAndSettings()
+        public void MainMenuComesUpWithTheSavedNameAndSettings() => GameThread.Run(() =>
         {
             using (var home = new TestHome())
             {
@@ -28,6 +28,6 @@ namespace UnrealEstate.Tests
                     Assert.IsType<MainGame>(unrealEstate.GameScreen);
                 }
             }
-        }
+        });
     }
 }

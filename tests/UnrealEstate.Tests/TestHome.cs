@@ -42,3 +42,39 @@ namespace UnrealEstate.Tests
         }
     }
 }
+
+namespace UnrealEstate.Tests
+{
+    /// <summary>
+    /// MonoGame wants all its work on the thread that first used it: every test that runs a game runs on this one.
+    /// </summary>
+    public static class GameThread
+    {
+        private static readonly System.Collections.Concurrent.BlockingCollection<Action> work = new System.Collections.Concurrent.BlockingCollection<Action>();
+
+        static GameThread()
+        {
+            new System.Threading.Thread(() =>
+            {
+                foreach (var action in work.GetConsumingEnumerable())
+                    action();
+            }) { IsBackground = true }.Start();
+        }
+
+        public static void Run(Action test)
+        {
+            System.Runtime.ExceptionServices.ExceptionDispatchInfo error = null;
+            using (var done = new System.Threading.ManualResetEventSlim())
+            {
+                work.Add(() =>
+                {
+                    try { test(); }
+                    catch (Exception e) { error = System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e); }
+                    finally { done.Set(); }
+                });
+                done.Wait();
+            }
+            error?.Throw();
+        }
+    }
+}
