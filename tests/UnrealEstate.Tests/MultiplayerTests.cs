@@ -33,9 +33,14 @@ namespace UnrealEstate.Tests
         private static void RunUntil(DesktopGame host, UnrealEstateGame second, Func<bool> done, string what, int seconds = 60)
         {
             var deadline = DateTime.Now.AddSeconds(seconds);
-            var time = new GameTime(TimeSpan.Zero, TimeSpan.FromMilliseconds(16));
+            // the second game is updated once a host frame, with the time that frame really took
+            var clock = System.Diagnostics.Stopwatch.StartNew();
+            var lastFrame = TimeSpan.Zero;
             while (!done())
             {
+                var now = clock.Elapsed;
+                var time = new GameTime(now, now - lastFrame);
+                lastFrame = now;
                 Assert.True(DateTime.Now < deadline, "timed out waiting for " + what + ": " + Describe(host.UnrealEstate) + " / " + Describe(second));
                 host.RunOneFrame();
                 second?.Update(time);
