@@ -9,9 +9,9 @@ using System.Text.RegularExpressions;
 
 namespace ExitGames.Client.Photon
 {
-    public enum ConnectionProtocol { Udp, Tcp }
+    public enum ConnectionProtocol { Udp }
 
-    public enum StatusCode { Connect = 1024, Disconnect = 1025, TimeoutDisconnect = 1040 }
+    public enum StatusCode { TimeoutDisconnect = 1040 }
 
     public class OperationResponse
     {
@@ -29,7 +29,7 @@ namespace ExitGames.Client.Photon
 
     namespace Lite
     {
-        public enum ReceiverGroup : byte { Others = 0, All = 1, MasterClient = 2 }
+        public enum ReceiverGroup : byte { Others = 0, All = 1 }
     }
 }
 
@@ -41,13 +41,12 @@ namespace ExitGames.Client.Photon.LoadBalancing
         JoinedLobby, Joining, Joined, ConnectedToGameServer, Leaving, Disconnecting, Disconnected
     }
 
-    public enum LobbyType : byte { Default = 0, SqlLobby = 2 }
+    public enum LobbyType : byte { SqlLobby = 2 }
 
     public enum MatchmakingMode : byte { FillRoom = 0 }
 
     public static class EventCode
     {
-        public const byte Join = 255;
         public const byte Leave = 254;
     }
 
@@ -71,9 +70,8 @@ namespace ExitGames.Client.Photon.LoadBalancing
 
     public class TypedLobby
     {
-        public TypedLobby(string name, LobbyType type) { Name = name; Type = type; }
+        public TypedLobby(string name, LobbyType type) { Name = name; }
         public string Name { get; }
-        public LobbyType Type { get; }
     }
 
     public class RoomOptions
@@ -101,10 +99,8 @@ namespace ExitGames.Client.Photon.LoadBalancing
         internal readonly Cloud.RoomData Data;
         internal Room(Cloud.RoomData data) { Data = data; }
 
-        public string Name => Data.Name;
         public Dictionary<int, Player> Players { get; } = new Dictionary<int, Player>();
         public int PlayerCount => Players.Count;
-        public byte MaxPlayers => Data.MaxPlayers;
         public int MasterClientId => Data.Members.Count == 0 ? 0 : Data.Members.Min(m => m.LocalPlayer.ID);
         public bool IsOpen { get => Data.IsOpen; set => Data.IsOpen = value; }
         public bool IsVisible { get => Data.IsVisible; set => Data.IsVisible = value; }

@@ -348,7 +348,7 @@ namespace UnrealEstate.Networking
                 || state == GameStates.Discarding || state == GameStates.Discarding_OrcOutpost;
         }
 
-        public HashSet<Guid> PlayAgainMessages { get; } = new HashSet<Guid>();
+        private readonly HashSet<Guid> PlayAgainMessages = new HashSet<Guid>();
 
         // Plays the card on this table as the remote player did, through the same click handling.
         private void PlayRemoteCard(MainGame main, CardPlayed played)
