@@ -20,7 +20,6 @@ namespace UnrealEstate
             graphics = new GraphicsDeviceManager(this);
             graphics.PreferredBackBufferWidth = 1280;
             graphics.PreferredBackBufferHeight = 720;
-            graphics.HardwareModeSwitch = false;
             Content.RootDirectory = "Content";
             IsMouseVisible = true;
         }
