@@ -118,6 +118,39 @@ namespace UnrealEstate.Tests
         });
 
         [Fact]
+        public void ACardTakenWithThievesGuildLeavesNoSelectionAndTheAisSpecialDraftPlaysOn() => GameThread.Run(() =>
+        {
+            using (var home = new TestHome())
+            {
+                var (game, main) = LocalPlayersTurn(home);
+                using (game)
+                {
+                    var ai = main.Players.First(p => p != main.LocalPlayer);
+                    var propBoard = main.Table.GetPile("PropBoard");
+                    ai.handReference.ClearPile();
+                    propBoard.ClearPile();
+                    main.Table.GetPile("Scrap").ClearPile();
+                    var pair = Move(main, "MagicShop", 2, ai.handReference);
+                    var thievesGuild = Move(main, "ThievesGuild", 1, propBoard)[0];
+                    var fairyHouse = Move(main, "FairyHouse", 1, propBoard)[0];
+
+                    // the local player drafts Thieves Guild and takes one of the AI's Magic Shops
+                    GameDriver.Click(game.UnrealEstate, thievesGuild);
+                    RunUntil(game, () => main.LocalPlayer.handReference.getAllCardsAsList().Intersect(pair).Any(),
+                        () => GameDriver.PlayLocalTurn(game.UnrealEstate));
+                    Assert.DoesNotContain(ai.handReference.getAllCardsAsList(), c => c.Selected);
+
+                    // the AI drafts the Fairy House and plays it (the local player discards for it), and its turn ends
+                    RunUntil(game, () => main.PlayerTurnQueue.Count > 0 && main.PlayerTurnQueue.Peek() == ai);
+                    RunUntil(game, () => main.PlayerTurnQueue.Count == 0 || main.PlayerTurnQueue.Peek() != ai,
+                        () => GameDriver.PlayLocalTurn(game.UnrealEstate));
+                    Assert.DoesNotContain(fairyHouse, propBoard.getAllCardsAsList());
+                    Assert.Single(ai.handReference.getAllCardsAsList(), c => c.Name == "MagicShop");
+                }
+            }
+        });
+
+        [Fact]
         public void AnEmptyDeckMakesTheNextRoundTheLastAndThenTheGameEnds() => GameThread.Run(() =>
         {
             using (var home = new TestHome())

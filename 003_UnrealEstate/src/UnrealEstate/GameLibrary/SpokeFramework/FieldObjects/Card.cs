@@ -224,7 +224,7 @@ namespace JallaNo.Spoke.FieldObjects
                     pile.ClearSelected();
                 }
             }
-            if (this.ParentPile != null)
+            if (this.ParentPile != null && this.CardAnimationState == AnimationState.None)
             {
                 this.ParentPile.SelectAllOthers(this);
             }
