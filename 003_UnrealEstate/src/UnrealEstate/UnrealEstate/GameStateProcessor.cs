@@ -1325,15 +1325,15 @@ namespace UnrealEstate
             }
         }
 
-        public void ProcessDiscarding(Player player)
+        public Card ProcessDiscarding(Player player)
         {
-            ProcessDiscardingWorker(player, false);
+            return ProcessDiscardingWorker(player, false);
         }
-        public void ProcessDiscarding_OrcOutpost(Player player)
+        public Card ProcessDiscarding_OrcOutpost(Player player)
         {
-            ProcessDiscardingWorker(player, true);
+            return ProcessDiscardingWorker(player, true);
         }
-        public void ProcessDiscardingWorker(Player player, bool orcOutpost)
+        public Card ProcessDiscardingWorker(Player player, bool orcOutpost)
         {
             ((MainGame)Game.GameScreen).PauseInput = true;
             ((MainGame)Game.GameScreen).WarnPlayer = false;
@@ -1362,7 +1362,7 @@ namespace UnrealEstate
             }
 
             subState = SubStates.WaitForOtherPlayers;
-
+            return cardtoDiscard;
         }
 
 

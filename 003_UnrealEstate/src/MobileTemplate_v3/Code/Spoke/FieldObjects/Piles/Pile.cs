@@ -239,15 +239,16 @@ namespace JallaNo.Spoke.FieldObjects {
 
             if (main.GamesState == GameStates.Discarding || main.GamesState == GameStates.Discarding_OrcOutpost) {
 
+                Card discarded;
                 if (main.GamesState == GameStates.Discarding) {
-                    main.GameStateProcessor.ProcessDiscarding(main.LocalPlayer);
+                    discarded = main.GameStateProcessor.ProcessDiscarding(main.LocalPlayer);
                 } else {
-                    main.GameStateProcessor.ProcessDiscarding_OrcOutpost(main.LocalPlayer);
+                    discarded = main.GameStateProcessor.ProcessDiscarding_OrcOutpost(main.LocalPlayer);
                 }
 
 
                 if (entityID == main.LocalPlayer.ID && main.Multiplayer) {
-                    CardPlayed msg = new CardPlayed(main.PlayerIndexer.GetPlayerById(entityID).ID, cardClicked.CardId);
+                    CardPlayed msg = new CardPlayed(main.PlayerIndexer.GetPlayerById(entityID).ID, discarded.CardId);
                     main.CardPlayedMessages.Add(msg.MessageId, msg);
                     main.LastMessageIdSent = msg.MessageId;
 
