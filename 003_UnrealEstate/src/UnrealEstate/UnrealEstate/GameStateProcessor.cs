@@ -979,6 +979,7 @@ namespace UnrealEstate
         }
         public void ProcessEndTurn()
         {
+            this.BootTimer = DateTime.MinValue;
             ((MainGame)Game.GameScreen).PauseInput = false;
             this.subState = SubStates.SetCardAnimation;
             ((MainGame)Game.GameScreen).CanProcessPhoton = true;
