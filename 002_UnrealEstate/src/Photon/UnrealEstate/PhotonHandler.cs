@@ -369,8 +369,11 @@ namespace UnrealEstate.Networking
             {   // the hand the remote player chose before the card
                 card.ParentPile.OnClick(game, player.ID, card);
             }
+            bool fromLocalHand = main.LocalPlayer.handReference.ContainsCardId(card.CardId);
             card.Selected = true;
             card.ParentPile.OnClick(game, player.ID, card);
+            if (fromLocalHand) // a steal turns the hand it took from face down, but this player's own hand stays face up here
+                main.LocalPlayer.handReference.FrontFacing = true;
         }
 
         public void CloseRoom()
