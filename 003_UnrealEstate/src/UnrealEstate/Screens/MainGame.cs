@@ -429,6 +429,8 @@ namespace UnrealEstate.Screens
                 {
                     lastPhotonUpdate = DateTime.Now;
                     PhotonHandler.Update();
+                    if (Exit) // the connection was lost: the main menu has taken over from this game
+                        return;
                     if (CanProcessPhoton)
                     {
                         PhotonHandler.ProcessMessage();
