@@ -20,8 +20,10 @@ namespace UnrealEstate.Tests
             GameDriver.Press(menu, "NormalButton");
             GameDriver.Press(menu, "2Player");
             var main = (MainGame)game.UnrealEstate.GameScreen;
+            // the AI may play first: a Fairy House of its waits for a card from the local hand
             RunUntil(game, () => main.GamesState == GameStates.PlayerTurn && main.PlayerTurnQueue.Peek() == main.LocalPlayer && !main.PauseInput
-                && main.GameStateProcessor.subState == SubStates.SetCardAnimation);
+                && main.GameStateProcessor.subState == SubStates.SetCardAnimation,
+                () => { if (main.GamesState == GameStates.Discarding) GameDriver.PlayLocalTurn(game.UnrealEstate); });
             return (game, main);
         }
 
