@@ -1,11 +1,15 @@
 // Stand-in for the Photon LoadBalancing client library (ExitGames.Client.Photon), a game's server that is not
-// rebuilt. Only the members PhotonHandler and IPhotonHandler use. Every client in this process shares one
-// in-process "cloud" of rooms; state changes, operation responses and events reach a client on its Service().
+// rebuilt. Only the members PhotonHandler and IPhotonHandler use. The client reaches the stand-in server
+// (stubs/PhotonServer) over a socket at the address the setting UNREAL_ESTATE_SERVER gives ("host:port",
+// localhost:5055 if unset); state changes, operation responses and events reach a client on its Service().
 using System;
 using System.Collections;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
-using System.Text.RegularExpressions;
+using System.Net.Sockets;
+using System.Threading;
 
 namespace ExitGames.Client.Photon
 {
@@ -92,76 +96,32 @@ namespace ExitGames.Client.Photon.LoadBalancing
         public int ID { get; }
     }
 
-    // A client's view of the room it is in. Open/visible and the room's members are shared; Players is the
-    // client's own list, which loses a member when that client handles the member's Leave event.
+    // A client's view of the room it is in: its members as the server announced them, and whether it is open and visible
     public class Room
     {
-        internal readonly Cloud.RoomData Data;
-        internal Room(Cloud.RoomData data) { Data = data; }
+        private readonly LoadBalancingClient client;
+        private bool isOpen = true, isVisible = true;
+        internal Room(LoadBalancingClient client) { this.client = client; }
 
         public Dictionary<int, Player> Players { get; } = new Dictionary<int, Player>();
         public int PlayerCount => Players.Count;
-        public int MasterClientId => Data.Members.Count == 0 ? 0 : Data.Members.Min(m => m.LocalPlayer.ID);
-        public bool IsOpen { get => Data.IsOpen; set => Data.IsOpen = value; }
-        public bool IsVisible { get => Data.IsVisible; set => Data.IsVisible = value; }
-    }
-
-    // The in-process server: its rooms, shared by every client of this process.
-    internal static class Cloud
-    {
-        internal class RoomData
-        {
-            public string Name;
-            public byte MaxPlayers;
-            public bool IsOpen = true, IsVisible = true;
-            public string Lobby;
-            public Hashtable LobbyProperties = new Hashtable();
-            public List<LoadBalancingClient> Members = new List<LoadBalancingClient>();
-            public int LastActor;
-        }
-
-        internal static readonly List<RoomData> Rooms = new List<RoomData>();
-        private static int roomCount;
-
-        internal static RoomData Create(string name, RoomOptions options, TypedLobby lobby)
-        {
-            var room = new RoomData { Name = name ?? "Room" + (++roomCount), MaxPlayers = options.MaxPlayers, Lobby = lobby?.Name };
-            foreach (var key in options.CustomRoomPropertiesForLobby ?? new string[0])
-                if (options.CustomRoomProperties != null && options.CustomRoomProperties.ContainsKey(key))
-                    room.LobbyProperties[key] = options.CustomRoomProperties[key];
-            Rooms.Add(room);
-            return room;
-        }
-
-        internal static RoomData FindRandom(byte maxPlayers, TypedLobby lobby, string sqlFilter)
-        {
-            return Rooms.FirstOrDefault(r => r.IsOpen && r.IsVisible && r.Lobby == lobby?.Name
-                && r.Members.Count < r.MaxPlayers && (maxPlayers == 0 || r.MaxPlayers == maxPlayers)
-                && Matches(r.LobbyProperties, sqlFilter));
-        }
-
-        // The SQL lobby filter as PhotonHandler writes it: conditions "Cn = value" joined by AND
-        internal static bool Matches(Hashtable properties, string sqlFilter)
-        {
-            if (string.IsNullOrWhiteSpace(sqlFilter))
-                return true;
-            foreach (var condition in Regex.Split(sqlFilter, @"\bAND\b", RegexOptions.IgnoreCase))
-            {
-                var parts = condition.Split('=');
-                if (parts.Length != 2)
-                    return false;
-                var key = parts[0].Trim();
-                var value = parts[1].Trim().Trim('"', '\'');
-                if (!properties.ContainsKey(key) || Convert.ToString(properties[key]) != value)
-                    return false;
-            }
-            return true;
-        }
+        public int MasterClientId => Players.Count == 0 ? 0 : Players.Keys.Min();
+        public bool IsOpen { get => isOpen; set { isOpen = value; client.SendRoomState(this); } }
+        public bool IsVisible { get => isVisible; set { isVisible = value; client.SendRoomState(this); } }
     }
 
     public class LoadBalancingClient
     {
-        private readonly Queue<Action> inbox = new Queue<Action>();
+        // What goes to the server: one byte naming the request, then its fields (BinaryWriter's forms)
+        private const byte CreateRequest = 1, JoinRandomRequest = 2, RaiseRequest = 3, RoomStateRequest = 4, PingRequest = 5;
+        // What comes back
+        private const byte JoinedReply = 1, NoMatchReply = 2, PlayerJoinedReply = 3, PlayerLeftReply = 4, EventReply = 5;
+
+        private readonly ConcurrentQueue<Action> inbox = new ConcurrentQueue<Action>();
+        private TcpClient connection;
+        private BinaryWriter writer;
+        private DateTime lastSent;
+        private byte operation;
 
         public LoadBalancingClient(ConnectionProtocol protocol)
         {
@@ -176,13 +136,13 @@ namespace ExitGames.Client.Photon.LoadBalancing
         public Room CurrentRoom { get; private set; }
         public Action<ClientState> OnStateChangeAction { get; set; }
 
-        private void Post(Action action) => inbox.Enqueue(action);
-
-        private void PostState(ClientState state) => Post(() =>
+        private void SetState(ClientState state)
         {
             State = state;
             OnStateChangeAction?.Invoke(state);
-        });
+        }
+
+        private void PostState(ClientState state) => inbox.Enqueue(() => SetState(state));
 
         // An operation changes the state at once, so that it is not sent twice; the client hears of it on Service()
         private void ChangeState(ClientState state)
@@ -191,26 +151,132 @@ namespace ExitGames.Client.Photon.LoadBalancing
             PostState(state);
         }
 
+        // What the server sent on a connection is handled on Service(), unless the client has left that connection since
+        private void Post(TcpClient from, Action action) => inbox.Enqueue(() =>
+        {
+            if (connection == from)
+                action();
+        });
+
         public bool ConnectToRegionMaster(string region)
         {
             if (State != ClientState.PeerCreated && State != ClientState.Disconnected)
                 return false;
             CloudRegion = region;
-            PostState(ClientState.ConnectingToNameServer);
-            PostState(ClientState.ConnectedToNameServer);
-            PostState(ClientState.ConnectingToMasterserver);
-            PostState(ClientState.ConnectedToMaster);
+            ChangeState(ClientState.ConnectingToNameServer);
+            var socket = connection = new TcpClient { NoDelay = true };
+            new Thread(() => Receive(socket)) { IsBackground = true }.Start();
             return true;
+        }
+
+        // Connects to the server and reads what it sends until the connection ends
+        private void Receive(TcpClient socket)
+        {
+            try
+            {
+                string address = Environment.GetEnvironmentVariable("UNREAL_ESTATE_SERVER") ?? "localhost:5055";
+                int colon = address.LastIndexOf(':');
+                socket.Connect(address.Substring(0, colon), int.Parse(address.Substring(colon + 1)));
+                Post(socket, () =>
+                {
+                    writer = new BinaryWriter(socket.GetStream());
+                    SetState(ClientState.ConnectedToNameServer);
+                    SetState(ClientState.ConnectingToMasterserver);
+                    SetState(ClientState.ConnectedToMaster);
+                });
+                var reader = new BinaryReader(socket.GetStream());
+                while (true)
+                {
+                    switch (reader.ReadByte())
+                    {
+                        case JoinedReply:
+                            int actor = reader.ReadInt32();
+                            string room = reader.ReadString();
+                            int[] members = new int[reader.ReadInt32()];
+                            for (int i = 0; i < members.Length; i++)
+                                members[i] = reader.ReadInt32();
+                            Post(socket, () => Joined(actor, room, members));
+                            break;
+                        case NoMatchReply:
+                            Post(socket, () =>
+                            {   // back on the master server, where the game may create a room instead
+                                State = ClientState.ConnectedToMaster;
+                                OnOperationResponse(new OperationResponse { OperationCode = OperationCode.JoinRandomGame, ReturnCode = ErrorCode.NoRandomMatchFound, DebugMessage = "No match found" });
+                            });
+                            break;
+                        case PlayerJoinedReply:
+                            int joined = reader.ReadInt32();
+                            Post(socket, () => CurrentRoom.Players[joined] = new Player(joined));
+                            break;
+                        case PlayerLeftReply:
+                            var leave = new EventData { Code = EventCode.Leave };
+                            leave.Parameters[ParameterCode.ActorNr] = reader.ReadInt32();
+                            Post(socket, () => OnEvent(leave));
+                            break;
+                        case EventReply:
+                            var photonEvent = new EventData { Code = reader.ReadByte() };
+                            photonEvent.Parameters[ParameterCode.ActorNr] = reader.ReadInt32();
+                            photonEvent.Parameters[ParameterCode.Data] = reader.ReadBoolean() ? reader.ReadString() : null;
+                            Post(socket, () => OnEvent(photonEvent));
+                            break;
+                    }
+                }
+            }
+            catch (Exception)
+            {   // the server could not be reached, or is gone
+                Post(socket, () =>
+                {
+                    Close();
+                    OnStatusChanged(StatusCode.TimeoutDisconnect);
+                    SetState(ClientState.Disconnected);
+                });
+            }
+        }
+
+        private void Joined(int actor, string room, int[] members)
+        {
+            LocalPlayer = new Player(actor);
+            CurrentRoom = new Room(this);
+            foreach (int member in members)
+                CurrentRoom.Players[member] = member == actor ? LocalPlayer : new Player(member);
+            OnOperationResponse(new OperationResponse { OperationCode = operation, ReturnCode = ErrorCode.Ok, DebugMessage = "Joined " + room });
+            SetState(ClientState.Joined);
+        }
+
+        // A request that cannot be written is lost with the connection, which the reading thread then reports
+        private bool Send(Action<BinaryWriter> write)
+        {
+            if (writer == null)
+                return false;
+            try
+            {
+                write(writer);
+                writer.Flush();
+                lastSent = DateTime.Now;
+                return true;
+            }
+            catch (Exception e) when (e is IOException || e is ObjectDisposedException)
+            {
+                return false;
+            }
+        }
+
+        internal void SendRoomState(Room room)
+        {
+            if (room == CurrentRoom)
+                Send(w => { w.Write(RoomStateRequest); w.Write(room.IsOpen); w.Write(room.IsVisible); });
         }
 
         public bool OpGetRegions() => true;
 
-        // Hands what the server sent since the last call to the client's handlers
+        // Hands what the server sent since the last call to the client's handlers; a client that stops calling it is
+        // dropped by the server, as Photon drops a client that no longer answers
         public void Service()
         {
-            int count = inbox.Count;
-            for (int i = 0; i < count && inbox.Count > 0; i++)
-                inbox.Dequeue()();
+            if (lastSent.AddSeconds(1) < DateTime.Now)
+                Send(w => w.Write(PingRequest));
+            for (int count = inbox.Count; count > 0 && inbox.TryDequeue(out var action); count--)
+                action();
         }
 
         public bool OpJoinRandomRoom(Hashtable expectedCustomRoomProperties, byte expectedMaxPlayers, MatchmakingMode mode, TypedLobby lobby, string sqlLobbyFilter)
@@ -218,18 +284,8 @@ namespace ExitGames.Client.Photon.LoadBalancing
             if (State != ClientState.ConnectedToMaster && State != ClientState.JoinedLobby)
                 return false;
             ChangeState(ClientState.Joining);
-            var room = Cloud.FindRandom(expectedMaxPlayers, lobby, sqlLobbyFilter);
-            if (room == null)
-            {   // back on the master server, where the game may create a room instead
-                Post(() =>
-                {
-                    State = ClientState.ConnectedToMaster;
-                    OnOperationResponse(new OperationResponse { OperationCode = OperationCode.JoinRandomGame, ReturnCode = ErrorCode.NoRandomMatchFound, DebugMessage = "No match found" });
-                });
-                return true;
-            }
-            Enter(room, OperationCode.JoinRandomGame);
-            return true;
+            operation = OperationCode.JoinRandomGame;
+            return Send(w => { w.Write(JoinRandomRequest); w.Write(expectedMaxPlayers); w.Write(lobby?.Name ?? ""); w.Write(sqlLobbyFilter ?? ""); });
         }
 
         public bool OpCreateRoom(string roomName, RoomOptions options, TypedLobby lobby)
@@ -237,59 +293,54 @@ namespace ExitGames.Client.Photon.LoadBalancing
             if (State != ClientState.ConnectedToMaster && State != ClientState.JoinedLobby)
                 return false;
             ChangeState(ClientState.Joining);
-            Enter(Cloud.Create(roomName, options, lobby), OperationCode.CreateGame);
-            return true;
-        }
-
-        private void Enter(Cloud.RoomData data, byte operation)
-        {
-            LocalPlayer = new Player(++data.LastActor);
-            var room = new Room(data);
-            foreach (var member in data.Members)
+            operation = OperationCode.CreateGame;
+            var lobbyProperties = (options.CustomRoomPropertiesForLobby ?? new string[0])
+                .Where(key => options.CustomRoomProperties != null && options.CustomRoomProperties.ContainsKey(key)).ToList();
+            return Send(w =>
             {
-                room.Players[member.LocalPlayer.ID] = member.LocalPlayer;
-                member.CurrentRoom.Players[LocalPlayer.ID] = LocalPlayer;
-            }
-            room.Players[LocalPlayer.ID] = LocalPlayer;
-            data.Members.Add(this);
-            CurrentRoom = room;
-            Post(() => OnOperationResponse(new OperationResponse { OperationCode = operation, ReturnCode = ErrorCode.Ok, DebugMessage = "Joined " + data.Name }));
-            PostState(ClientState.Joined);
+                w.Write(CreateRequest);
+                w.Write(roomName ?? "");
+                w.Write(options.MaxPlayers);
+                w.Write(lobby?.Name ?? "");
+                w.Write(lobbyProperties.Count);
+                foreach (var key in lobbyProperties)
+                {
+                    w.Write(key);
+                    w.Write(Convert.ToString(options.CustomRoomProperties[key]));
+                }
+            });
         }
 
         public bool OpRaiseEvent(byte eventCode, object content, bool sendReliable, RaiseEventOptions options)
         {
             if (CurrentRoom == null)
                 return false;
-            var receivers = CurrentRoom.Data.Members.Where(m => options?.Receivers == Lite.ReceiverGroup.All || m != this);
-            foreach (var member in receivers.ToList())
-                member.Deliver(eventCode, content, LocalPlayer.ID);
-            return true;
-        }
-
-        private void Deliver(byte code, object content, int sender)
-        {
-            var photonEvent = new EventData { Code = code };
-            photonEvent.Parameters[ParameterCode.Data] = content;
-            photonEvent.Parameters[ParameterCode.ActorNr] = sender;
-            Post(() => OnEvent(photonEvent));
+            string text = content?.ToString();
+            return Send(w =>
+            {
+                w.Write(RaiseRequest);
+                w.Write(eventCode);
+                w.Write(options?.Receivers == Lite.ReceiverGroup.All);
+                w.Write(text != null);
+                if (text != null)
+                    w.Write(text);
+            });
         }
 
         public bool OpLeaveLobby() => true;
 
+        private void Close()
+        {
+            connection?.Close();
+            connection = null;
+            writer = null;
+            CurrentRoom = null;
+        }
+
+        // Closing the connection leaves the room: the server tells the others
         public void Disconnect()
         {
-            if (CurrentRoom != null)
-            {
-                var data = CurrentRoom.Data;
-                data.Members.Remove(this);
-                foreach (var member in data.Members)
-                    member.Deliver(EventCode.Leave, null, LocalPlayer.ID);
-                if (data.Members.Count == 0)
-                    Cloud.Rooms.Remove(data);
-                CurrentRoom = null;
-            }
-            inbox.Clear();
+            Close();
             State = ClientState.Disconnected;
             PostState(ClientState.Disconnecting);
             PostState(ClientState.Disconnected);

@@ -1,5 +1,7 @@
 using System;
 using System.Linq;
+using JallaNo.Spoke.FieldObjects;
+using JallaNo.Spoke.MasterObjects;
 using Microsoft.Xna.Framework;
 using UnrealEstate.Configs;
 using UnrealEstate.Screens;
@@ -9,6 +11,26 @@ namespace UnrealEstate.Tests
 {
     public class MultiplayerTests
     {
+        // The stand-in server that the games' Photon clients reach, as a player starts it, on a port of its own
+        private static PhotonServer.PhotonServer StartServer()
+        {
+            var server = new PhotonServer.PhotonServer(0);
+            Environment.SetEnvironmentVariable("UNREAL_ESTATE_SERVER", server.Address);
+            return server;
+        }
+
+        // Runs the test with the server started and Anna's game started as Main starts it
+        private static void WithServerAndFirstGame(Action<PhotonServer.PhotonServer, TestHome, DesktopGame> test) => GameThread.Run(() =>
+        {
+            using (var server = StartServer())
+            using (var home = new TestHome())
+            {
+                home.WriteConfig("PlayerName=Anna", "InstructionsRead=true", "PlaySounds=false", "Windowed=true");
+                using (var host = home.StartGame())
+                    test(server, home, host);
+            }
+        });
+
         private static UnrealEstateGame SecondPlayer(DesktopGame host, TestHome home)
         {
             var configs = new Configurations { FilePath = System.IO.Path.Combine(home.Path, "second.txt") };
@@ -30,7 +52,20 @@ namespace UnrealEstate.Tests
             GameDriver.Press(menu, "2Player");
         }
 
-        private static void RunUntil(DesktopGame host, UnrealEstateGame second, Func<bool> done, string what, int seconds = 60)
+        // The first game waits in its room, the second joins it, and both start playing
+        private static UnrealEstateGame StartTwoPlayerGame(DesktopGame host, TestHome home)
+        {
+            var firstMain = (MainGame)host.UnrealEstate.GameScreen;
+            ChooseMultiplayer(host.UnrealEstate);
+            RunUntil(host, null, () => firstMain.GamesState == GameStates.WaitForOtherPlayers, "the first client's room");
+            var second = SecondPlayer(host, home);
+            var secondMain = (MainGame)second.GameScreen;
+            ChooseMultiplayer(second);
+            RunUntil(host, second, () => Settled(firstMain) && Settled(secondMain), "both games to start");
+            return second;
+        }
+
+        private static void RunUntil(DesktopGame host, UnrealEstateGame second, Func<bool> done, string what, int seconds = 60, Action eachFrame = null)
         {
             var deadline = DateTime.Now.AddSeconds(seconds);
             // the second game is updated once a host frame, with the time that frame really took
@@ -44,6 +79,7 @@ namespace UnrealEstate.Tests
                 Assert.True(DateTime.Now < deadline, "timed out waiting for " + what + ": " + Describe(host.UnrealEstate) + " / " + Describe(second));
                 host.RunOneFrame();
                 second?.Update(time);
+                eachFrame?.Invoke();
                 System.Threading.Thread.Sleep(10);
             }
         }
@@ -70,101 +106,152 @@ namespace UnrealEstate.Tests
         }
 
         [Fact]
-        public void TwoClientsMeetInOneRoomPlayTheSameGameAndStartARematch() => GameThread.Run(() =>
+        public void TwoClientsMeetInOneRoomPlayTheSameGameAndStartARematch() => WithServerAndFirstGame((server, home, host) =>
         {
-            using (var home = new TestHome())
+            var first = host.UnrealEstate;
+            var firstMain = (MainGame)first.GameScreen;
+            ChooseMultiplayer(first);
+            RunUntil(host, null, () => firstMain.MultiplayerLobbyText.Contains("Number Of Players - 1"), "the first client to wait in its room");
+            Assert.Equal(GameStates.WaitForOtherPlayers, firstMain.GamesState);
+
+            var second = SecondPlayer(host, home);
+            var secondMain = (MainGame)second.GameScreen;
+            ChooseMultiplayer(second);
+            RunUntil(host, second, () => firstMain.Players.Count == 2 && secondMain.Players.Count == 2
+                && firstMain.GamesState == GameStates.PlayerTurn && secondMain.GamesState == GameStates.PlayerTurn, "both games to start");
+
+            Assert.Equal(2, first.PhotonHandler.TotalPlayersInRoom());
+            Assert.NotEqual(first.PhotonHandler.IsMaster(), second.PhotonHandler.IsMaster());
+            Assert.Equal(firstMain.GameSeed, secondMain.GameSeed);
+            Assert.Equal(firstMain.PlayerOrder, secondMain.PlayerOrder);
+            Assert.Equal(firstMain.Players.Select(p => p.ID), secondMain.Players.Select(p => p.ID));
+
+            // both players draft; whenever both tables have settled on the same turn they must be the same
+            int compared = 0;
+            bool resent = false;
+            RunUntil(host, second, () =>
             {
-                home.WriteConfig("PlayerName=Anna", "InstructionsRead=true", "PlaySounds=false", "Windowed=true");
-                using (var host = home.StartGame())
+                if (Settled(firstMain) && Settled(secondMain) && firstMain.PlayerTurnQueue.Peek().ID == secondMain.PlayerTurnQueue.Peek().ID
+                    && firstMain.RoundCount == secondMain.RoundCount)
                 {
-                    var first = host.UnrealEstate;
-                    var firstMain = (MainGame)first.GameScreen;
-                    UnrealEstateGame second = null;
-                    try
-                    {
-                    ChooseMultiplayer(first);
-                    RunUntil(host, null, () => firstMain.MultiplayerLobbyText.Contains("Number Of Players - 1"), "the first client to wait in its room");
-                    Assert.Equal(GameStates.WaitForOtherPlayers, firstMain.GamesState);
-
-                    second = SecondPlayer(host, home);
-                    var secondMain = (MainGame)second.GameScreen;
-                    ChooseMultiplayer(second);
-                    RunUntil(host, second, () => firstMain.Players.Count == 2 && secondMain.Players.Count == 2
-                        && firstMain.GamesState == GameStates.PlayerTurn && secondMain.GamesState == GameStates.PlayerTurn, "both games to start");
-
-                    Assert.Equal(2, first.PhotonHandler.TotalPlayersInRoom());
-                    Assert.NotEqual(first.PhotonHandler.IsMaster(), second.PhotonHandler.IsMaster());
-                    Assert.Equal(firstMain.GameSeed, secondMain.GameSeed);
-                    Assert.Equal(firstMain.PlayerOrder, secondMain.PlayerOrder);
-                    Assert.Equal(firstMain.Players.Select(p => p.ID), secondMain.Players.Select(p => p.ID));
-
-                    // both players draft; whenever both tables have settled on the same turn they must be the same
-                    int compared = 0;
-                    bool resent = false;
-                    RunUntil(host, second, () =>
-                    {
-                        if (Settled(firstMain) && Settled(secondMain) && firstMain.PlayerTurnQueue.Peek().ID == secondMain.PlayerTurnQueue.Peek().ID
-                            && firstMain.RoundCount == secondMain.RoundCount)
-                        {
-                            Assert.Equal(Table(firstMain), Table(secondMain));
-                            compared++;
-                            if (!resent && firstMain.LastMessageIdSent != Guid.Empty)
-                            {   // the resend of a play already applied must not be applied again
-                                first.PhotonHandler.RaiseEventToOthers(92, firstMain.CardPlayedMessages[firstMain.LastMessageIdSent].ToMessage(), true);
-                                resent = true;
-                            }
-                        }
-                        GameDriver.PlayLocalTurn(first);
-                        GameDriver.PlayLocalTurn(second);
-                        return first.Screens.GetScreen("EndGame") != null && second.Screens.GetScreen("EndGame") != null;
-                    }, "the end of the game", 600);
-                    Assert.True(resent);
-                    Assert.True(compared > 5);
-
-                    GameDriver.Press(first.Screens.GetScreen("EndGame"), "PlayAgain");
-                    GameDriver.Press(second.Screens.GetScreen("EndGame"), "PlayAgain");
-                    RunUntil(host, second, () => firstMain.GamesState == GameStates.PlayerTurn && secondMain.GamesState == GameStates.PlayerTurn,
-                        "the rematch to start");
-                    Assert.Equal(firstMain.GameSeed, secondMain.GameSeed);
                     Assert.Equal(Table(firstMain), Table(secondMain));
-                    }
-                    finally
-                    {   // the stand-in's rooms outlive a test: leave them
-                        first.PhotonHandler.LeaveRoom();
-                        second?.PhotonHandler.LeaveRoom();
+                    compared++;
+                    if (!resent && firstMain.LastMessageIdSent != Guid.Empty)
+                    {   // the resend of a play already applied must not be applied again
+                        first.PhotonHandler.RaiseEventToOthers(92, firstMain.CardPlayedMessages[firstMain.LastMessageIdSent].ToMessage(), true);
+                        resent = true;
                     }
                 }
-            }
+                GameDriver.PlayLocalTurn(first);
+                GameDriver.PlayLocalTurn(second);
+                return first.Screens.GetScreen("EndGame") != null && second.Screens.GetScreen("EndGame") != null;
+            }, "the end of the game", 600);
+            Assert.True(resent);
+            Assert.True(compared > 5);
+
+            GameDriver.Press(first.Screens.GetScreen("EndGame"), "PlayAgain");
+            GameDriver.Press(second.Screens.GetScreen("EndGame"), "PlayAgain");
+            RunUntil(host, second, () => firstMain.GamesState == GameStates.PlayerTurn && secondMain.GamesState == GameStates.PlayerTurn,
+                "the rematch to start");
+            Assert.Equal(firstMain.GameSeed, secondMain.GameSeed);
+            Assert.Equal(Table(firstMain), Table(secondMain));
         });
 
         [Fact]
-        public void ClientAloneLeavesItsRoomAfterThirtySeconds() => GameThread.Run(() =>
+        public void AClientThatLeavesIsPlayedByTheAiAndALostServerEndsTheGame() => WithServerAndFirstGame((server, home, host) =>
         {
-            using (var home = new TestHome())
-            {
-                home.WriteConfig("PlayerName=Anna", "InstructionsRead=true", "PlaySounds=false", "Windowed=true");
-                using (var host = home.StartGame())
-                {
-                    var first = host.UnrealEstate;
-                    var main = (MainGame)first.GameScreen;
-                    try
-                    {
-                    ChooseMultiplayer(first);
-                    RunUntil(host, null, () => main.GamesState == GameStates.WaitForOtherPlayers, "the room");
-                    Assert.True(first.PhotonHandler.InRoom());
+            var first = host.UnrealEstate;
+            var firstMain = (MainGame)first.GameScreen;
+            StartTwoPlayerGame(host, home).PhotonHandler.LeaveRoom();
 
-                    main.GameStateProcessor.timer = DateTime.Now.AddSeconds(-31);
-                    RunUntil(host, null, () => !first.PhotonHandler.InRoom(), "the client to leave");
-                    // and it starts over: connects, finds no room, makes one and waits again
-                    RunUntil(host, null, () => main.GamesState == GameStates.WaitForOtherPlayers, "the client to wait again");
-                    Assert.Equal(1, first.PhotonHandler.TotalPlayersInRoom());
-                    }
-                    finally
-                    {
-                        first.PhotonHandler.LeaveRoom();
-                    }
-                }
+            // the second player's connection closed: the first table hands its player to the AI, which plays its turn
+            var leaver = firstMain.Players.Single(p => p != firstMain.LocalPlayer);
+            RunUntil(host, null, () => first.Screens.GetScreen("AiTakeOver") != null, "the AI to take over");
+            Assert.Equal(PlayerType.AI, leaver.Type);
+            RunUntil(host, null, () => firstMain.PlayerTurnQueue.Count > 0 && firstMain.PlayerTurnQueue.Peek() == leaver,
+                "the leaver's turn", 120, () => GameDriver.PlayLocalTurn(first));
+            RunUntil(host, null, () => firstMain.PlayerTurnQueue.Count == 0 || firstMain.PlayerTurnQueue.Peek() != leaver,
+                "the AI to play the leaver's turn", 120);
+
+            // the server stops: the game says the connection is lost and goes back to the main menu
+            server.Dispose();
+            RunUntil(host, null, () => first.Screens.GetScreen("Disconnect") != null, "the lost connection");
+            Assert.NotNull(first.Screens.GetScreen("MainMenu"));
+        });
+
+        // Moves the cards with these ids into the pile, as the same move on every table
+        private static void Move(MainGame main, string pileName, params string[] cardIds)
+        {
+            foreach (var id in cardIds)
+            {
+                var card = CardById(main, id);
+                card.ParentPile.RemoveCards(card, false);
+                card.Selected = false;
+                main.Table.GetPile(pileName).AddCard(card);
             }
+        }
+
+        private static Card CardById(MainGame main, string id)
+        {
+            return main.Table.Piles.Values.SelectMany(p => p.getAllCardsAsList()).First(c => c.CardId == id);
+        }
+
+        [Fact]
+        public void AStealAndADiscardFromAPairLeaveBothTablesAlike() => WithServerAndFirstGame((server, home, host) =>
+        {
+            var first = host.UnrealEstate;
+            var second = StartTwoPlayerGame(host, home);
+            var firstMain = (MainGame)first.GameScreen;
+            var secondMain = (MainGame)second.GameScreen;
+            var (thief, victim) = firstMain.PlayerTurnQueue.Peek() == firstMain.LocalPlayer ? (first, second) : (second, first);
+            var thiefMain = (MainGame)thief.GameScreen;
+            var victimMain = (MainGame)victim.GameScreen;
+
+            // the same cards moved on both tables: the thief holds a pair, Thieves Guild and a Fairy House wait on the board
+            var thiefHand = thiefMain.LocalPlayer.handReference;
+            var pair = thiefMain.Table.Piles.Values.Where(p => p.Name != "PropBoard").SelectMany(p => p.getAllCardsAsList())
+                .Where(c => !c.MetaData.ContainsKey("Special") && !firstMain.Players.Any(pl => pl.handReference.Cards.ContainsKey(c.Name)))
+                .GroupBy(c => c.Name).First(g => g.Count() >= 2).Take(2).Select(c => c.CardId).ToArray();
+            var thievesGuild = thiefMain.Table.Piles.Values.SelectMany(p => p.getAllCardsAsList()).First(c => c.Name == "ThievesGuild").CardId;
+            var fairyHouse = thiefMain.Table.Piles.Values.SelectMany(p => p.getAllCardsAsList()).First(c => c.Name == "FairyHouse").CardId;
+            foreach (var main in new[] { firstMain, secondMain })
+            {
+                Move(main, thiefHand.Name, pair);
+                Move(main, "PropBoard", thievesGuild, fairyHouse);
+            }
+
+            // the thief takes a card from the victim's hand, which stays face up on the victim's own table
+            int handSize = thiefHand.getAllCardsAsList().Count;
+            GameDriver.Click(thief, CardById(thiefMain, thievesGuild));
+            RunUntil(host, second, () => thiefHand.getAllCardsAsList().Count > handSize, "the steal", 60, () => GameDriver.PlayLocalTurn(thief));
+            RunUntil(host, second, () => Settled(firstMain) && Settled(secondMain) && victimMain.PlayerTurnQueue.Peek() == victimMain.LocalPlayer, "the victim's turn");
+            Assert.Equal(Table(firstMain), Table(secondMain));
+            Assert.All(victimMain.LocalPlayer.handReference.getAllCardsAsList(), c => Assert.True(c.FrontFacing));
+
+            // the victim drafts the Fairy House; the thief clicks the second card of its pair to discard
+            GameDriver.Click(victim, CardById(victimMain, fairyHouse));
+            RunUntil(host, second, () => thiefMain.GamesState == GameStates.Discarding, "the discard");
+            GameDriver.Click(thief, CardById(thiefMain, pair[1]));
+            RunUntil(host, second, () => Settled(firstMain) && Settled(secondMain)
+                && firstMain.PlayerTurnQueue.Peek().ID == secondMain.PlayerTurnQueue.Peek().ID, "the next turn");
+            Assert.Equal(Table(firstMain), Table(secondMain));
+            Assert.Single(thiefHand.getAllCardsAsList(), c => pair.Contains(c.CardId));
+        });
+
+        [Fact]
+        public void ClientAloneLeavesItsRoomAfterThirtySeconds() => WithServerAndFirstGame((server, home, host) =>
+        {
+            var first = host.UnrealEstate;
+            var main = (MainGame)first.GameScreen;
+            ChooseMultiplayer(first);
+            RunUntil(host, null, () => main.GamesState == GameStates.WaitForOtherPlayers, "the room");
+            Assert.True(first.PhotonHandler.InRoom());
+
+            main.GameStateProcessor.timer = DateTime.Now.AddSeconds(-31);
+            RunUntil(host, null, () => !first.PhotonHandler.InRoom(), "the client to leave");
+            // and it starts over: connects, finds no room, makes one and waits again
+            RunUntil(host, null, () => main.GamesState == GameStates.WaitForOtherPlayers, "the client to wait again");
+            Assert.Equal(1, first.PhotonHandler.TotalPlayersInRoom());
         });
     }
 }
