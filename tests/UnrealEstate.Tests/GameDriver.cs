@@ -27,6 +27,16 @@ namespace UnrealEstate.Tests
             card.OnClick(game, main.LocalPlayer.ID, card);
         }
 
+        // A mouse click, which MainGame hands to the card only while input is not paused, and then only on the local
+        // player's turn, while it discards, or on a Troll Bridge
+        public static void MouseClick(UnrealEstateGame game, Card card)
+        {
+            var main = (MainGame)game.GameScreen;
+            if (!main.PauseInput && (main.GamesState == GameStates.Discarding || main.GamesState == GameStates.Discarding_OrcOutpost
+                || card.Name == "TrollBridge" || (main.PlayerTurnQueue.Count != 0 && main.PlayerTurnQueue.Peek().ID == main.LocalPlayer.ID)))
+                Click(game, card);
+        }
+
         // One move of the local player when the game waits for it: a card from the proposal board, else a set
         // from the hand that the scrap pile scores, or a card to discard.
         public static void PlayLocalTurn(UnrealEstateGame game)

@@ -52,8 +52,8 @@ namespace UnrealEstate.Tests
             GameDriver.Press(menu, "2Player");
         }
 
-        // The first game waits in its room, the second joins it, and both start playing
-        private static UnrealEstateGame StartTwoPlayerGame(DesktopGame host, TestHome home)
+        // The first game waits in its room, the second joins it, and both start playing (eachFrame runs on both games)
+        private static UnrealEstateGame StartTwoPlayerGame(DesktopGame host, TestHome home, Action<UnrealEstateGame> eachFrame = null)
         {
             var firstMain = (MainGame)host.UnrealEstate.GameScreen;
             ChooseMultiplayer(host.UnrealEstate);
@@ -61,7 +61,11 @@ namespace UnrealEstate.Tests
             var second = SecondPlayer(host, home);
             var secondMain = (MainGame)second.GameScreen;
             ChooseMultiplayer(second);
-            RunUntil(host, second, () => Settled(firstMain) && Settled(secondMain), "both games to start");
+            RunUntil(host, second, () => Settled(firstMain) && Settled(secondMain), "both games to start", 60, () =>
+            {
+                eachFrame?.Invoke(host.UnrealEstate);
+                eachFrame?.Invoke(second);
+            });
             return second;
         }
 
@@ -154,6 +158,28 @@ namespace UnrealEstate.Tests
             RunUntil(host, second, () => firstMain.GamesState == GameStates.PlayerTurn && secondMain.GamesState == GameStates.PlayerTurn,
                 "the rematch to start");
             Assert.Equal(firstMain.GameSeed, secondMain.GameSeed);
+            Assert.Equal(Table(firstMain), Table(secondMain));
+        });
+
+        [Fact]
+        public void AClickWhileTheFirstRoundIsDealtIsNotTakenAndBothTablesStayAlike() => WithServerAndFirstGame((server, home, host) =>
+        {
+            // the start player clicks the proposal board each frame while its table deals the first round
+            int clicks = 0;
+            var second = StartTwoPlayerGame(host, home, game =>
+            {
+                var main = (MainGame)game.GameScreen;
+                if (main.GamesState == GameStates.StartRound && main.PlayerTurnQueue.Count > 0 && main.PlayerTurnQueue.Peek() == main.LocalPlayer)
+                {
+                    GameDriver.MouseClick(game, main.Table.GetPile("PropBoard").getAllCardsAsList()[0]);
+                    clicks++;
+                }
+            });
+            var firstMain = (MainGame)host.UnrealEstate.GameScreen;
+            var secondMain = (MainGame)second.GameScreen;
+            Assert.True(clicks > 0);
+            Assert.Equal(firstMain.PlayerTurnQueue.Peek().ID, secondMain.PlayerTurnQueue.Peek().ID);
+            Assert.Equal(firstMain.RoundCount, secondMain.RoundCount);
             Assert.Equal(Table(firstMain), Table(secondMain));
         });
 

@@ -470,6 +470,7 @@ namespace UnrealEstate
             {
                 case SubStates.SetCardAnimation:
                     ((MainGame)Game.GameScreen).CanProcessPhoton = false;
+                    ((MainGame)Game.GameScreen).PauseInput = true; // no play while the round is dealt, until CompleteStep
                     ((MainGame)Game.GameScreen).Table.GetPile("PropBoard").FrontFacing = true;
                     CardsToWaitFor = new List<Card>();
 
