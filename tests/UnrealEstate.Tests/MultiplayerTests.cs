@@ -265,6 +265,34 @@ namespace UnrealEstate.Tests
         });
 
         [Fact]
+        public void ATrollBridgePlayedOnAnotherPlayersTurnTakesItsPointsOnBothTables() => WithServerAndFirstGame((server, home, host) =>
+        {
+            var first = host.UnrealEstate;
+            var second = StartTwoPlayerGame(host, home);
+            var firstMain = (MainGame)first.GameScreen;
+            var secondMain = (MainGame)second.GameScreen;
+            var troll = firstMain.PlayerTurnQueue.Peek() == firstMain.LocalPlayer ? second : first;
+            var trollMain = (MainGame)troll.GameScreen;
+
+            // on both tables the player whose turn it is has just scored 10, and the other holds a Troll Bridge
+            var trollBridge = trollMain.Table.Piles.Values.SelectMany(p => p.getAllCardsAsList()).First(c => c.Name == "TrollBridge").CardId;
+            foreach (var main in new[] { firstMain, secondMain })
+            {
+                Move(main, main.PlayerIndexer.GetPlayerById(trollMain.LocalPlayer.ID).handReference.Name, trollBridge);
+                main.PlayerTurnQueue.Peek().Score += 10;
+                main.GameStateProcessor.LastPointsScored = 10;
+                main.GameStateProcessor.LastPlayerScored = main.PlayerTurnQueue.Peek().ID;
+            }
+
+            GameDriver.MouseClick(troll, CardById(trollMain, trollBridge));
+            Assert.Equal(GameStates.TrollBridge, trollMain.GamesState);
+            RunUntil(host, second, () => Settled(firstMain) && Settled(secondMain) && trollMain.Table.GetPile("SpecialCard").getAllCardsAsList().Count == 0,
+                "the Troll Bridge on both tables", 30);
+            Assert.Equal(Table(firstMain), Table(secondMain));
+            Assert.Equal(5, trollMain.LocalPlayer.Score);
+        });
+
+        [Fact]
         public void ClientAloneLeavesItsRoomAfterThirtySeconds() => WithServerAndFirstGame((server, home, host) =>
         {
             var first = host.UnrealEstate;

@@ -551,7 +551,7 @@ namespace JallaNo.Spoke.FieldObjects {
                     if (main.GameStateProcessor.LastPointsScored != 0 && cardClicked.Name == "TrollBridge") {
 
                         main.GameStateProcessor.InterruptingPlayer = main.LocalPlayer;
-                        if (main.CurrentPlayer.ID == main.LocalPlayer.ID && main.Multiplayer) {
+                        if (main.Multiplayer) { // an interrupt on any player's turn
 
                             CardPlayed msg = new CardPlayed(main.PlayerIndexer.GetPlayerById(entityID).ID, cardClicked.CardId);
                             main.CardPlayedMessages.Add(msg.MessageId, msg);
