@@ -26,6 +26,7 @@ namespace UnrealEstate.Tests
                     var menu = game.UnrealEstate.Screens.GetScreen("MainMenu");
                     var button = new Button("OK", new Vector2(100, 100), ok, ok, menu, new Vector2(1f), 1f, 1f);
                     var box = button.BoundingBox;
+                    Assert.Equal(box, new Image("OK", new Vector2(100, 100), ok, menu, 1f, 1f).BoundingBox);
 
                     var device = game.GraphicsDevice;
                     using (var target = new RenderTarget2D(device, 300, 300))

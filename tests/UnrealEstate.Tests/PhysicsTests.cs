@@ -20,17 +20,21 @@ namespace UnrealEstate.Tests
             public float Scale { get; set; } = 1f;
         }
 
-        // A 20x20 square body on the given layer, monitoring the given layers
-        private static string Definition(int layer, string monitors) => $@"<Bodydef><Bodies><Body>
-  <Dynamic>true</Dynamic><FastMoving>false</FastMoving><Width>20</Width><Height>20</Height>
+        private const string Square = @"<Vertex X=""-10"" Y=""-10"" /><Vertex X=""10"" Y=""-10"" /><Vertex X=""10"" Y=""10"" /><Vertex X=""-10"" Y=""10"" />";
+
+        // A 20x20 body on the given layer, monitoring the given layers, with a square polygon unless another is given
+        private static string Definition(int layer, string monitors, bool dynamic = true, string vertices = Square) => $@"<Bodydef><Bodies><Body>
+  <Dynamic>{dynamic.ToString().ToLower()}</Dynamic><FastMoving>false</FastMoving><Width>20</Width><Height>20</Height>
   <Fixture><Density>1</Density><Restitution>1</Restitution><LinearDampening>1</LinearDampening>
     <AnchorPoint><RelX>10</RelX><RelY>10</RelY></AnchorPoint>
     <CollisionLayers>{monitors}</CollisionLayers><MyCollisionLayer>{layer}</MyCollisionLayer>
     <StaticFriction>0.5</StaticFriction><DynamicFriction>0.3</DynamicFriction>
-    <Polygons><Polygon><Vertex X=""-10"" Y=""-10"" /><Vertex X=""10"" Y=""-10"" /><Vertex X=""10"" Y=""10"" /><Vertex X=""-10"" Y=""10"" /></Polygon></Polygons>
+    <Polygons><Polygon>{vertices}</Polygon></Polygons>
   </Fixture></Body></Bodies></Bodydef>";
 
-        private static (Thing, Thing, PhysicsManager, List<(IPhysics, IPhysics)>) TwoBodiesMeeting(string definitionA, string definitionB)
+        // Two bodies from their definition files at the given places, moving at the given velocities, in one manager
+        private static (Thing, Thing, PhysicsManager, List<(IPhysics, IPhysics)>) TwoBodies(string definitionA, Vector2 atA, Vector2 velocityA,
+            string definitionB, Vector2 atB, Vector2 velocityB)
         {
             var folder = Directory.CreateTempSubdirectory().FullName;
             File.WriteAllText(Path.Combine(folder, "a.xml"), definitionA);
@@ -41,19 +45,25 @@ namespace UnrealEstate.Tests
 
             var a = new Thing();
             var b = new Thing();
-            PhysicsHelper.buildOutPhysicsObject(a, new Vector2(0, 0), cache.PhysicsBodydef("a"));
-            PhysicsHelper.buildOutPhysicsObject(b, new Vector2(100, 0), cache.PhysicsBodydef("b"));
-            a.Body.Velocity = new Vector2(10, 0);
-            b.Body.Velocity = new Vector2(-10, 0);
+            PhysicsHelper.buildOutPhysicsObject(a, atA, cache.PhysicsBodydef("a"));
+            PhysicsHelper.buildOutPhysicsObject(b, atB, cache.PhysicsBodydef("b"));
+            a.Body.Velocity = velocityA;
+            b.Body.Velocity = velocityB;
 
             var manager = new PhysicsManager();
             var collisions = new List<(IPhysics, IPhysics)>();
             manager.ProcessCollisionCallback += (first, second) => collisions.Add((first, second));
             manager.AddBody(a.Body);
             manager.AddBody(b.Body);
-            for (int step = 0; step < 10; step++)
-                manager.Update(0.5f);
             return (a, b, manager, collisions);
+        }
+
+        private static (Thing, Thing, PhysicsManager, List<(IPhysics, IPhysics)>) TwoBodiesMeeting(string definitionA, string definitionB)
+        {
+            var bodies = TwoBodies(definitionA, new Vector2(0, 0), new Vector2(10, 0), definitionB, new Vector2(100, 0), new Vector2(-10, 0));
+            for (int step = 0; step < 10; step++)
+                bodies.Item3.Update(0.5f);
+            return bodies;
         }
 
         [Fact]
@@ -76,6 +86,31 @@ namespace UnrealEstate.Tests
             Assert.Empty(collisions);
             Assert.Equal(new Vector2(50, 0), a.Body.Location);
             Assert.Equal(new Vector2(50, 0), b.Body.Location);
+        }
+
+        [Fact]
+        public void ACollisionIsResolvedOnceAFrameAndAStaticBodyLetsALeavingBodyGo()
+        {
+            // two bodies at rest that overlap: the pair is resolved once, not once from each side
+            var (_, _, resting, collisions) = TwoBodies(Definition(1, "1"), new Vector2(0, 0), Vector2.Zero, Definition(1, "1"), new Vector2(15, 0), Vector2.Zero);
+            resting.Update(0f);
+            Assert.Single(collisions);
+
+            // a body that overlaps a static one but already moves away from it keeps moving away
+            var (leaving, _, manager, none) = TwoBodies(Definition(1, "1"), new Vector2(0, 0), new Vector2(-10, 0), Definition(1, "1", false), new Vector2(15, 0), Vector2.Zero);
+            manager.Update(0f);
+            Assert.Empty(none);
+            Assert.Equal(new Vector2(-10, 0), leaving.Body.Velocity);
+        }
+
+        [Fact]
+        public void ABodyIsMetAtTheLastVertexOfItsPolygon()
+        {
+            // a triangle whose last vertex reaches 40 to the right, 45 from a square that that vertex overlaps
+            var triangle = @"<Vertex X=""-10"" Y=""-10"" /><Vertex X=""-10"" Y=""10"" /><Vertex X=""40"" Y=""0"" />";
+            var (_, _, manager, collisions) = TwoBodies(Definition(1, "1", true, triangle), new Vector2(0, 0), Vector2.Zero, Definition(1, "1"), new Vector2(45, 0), Vector2.Zero);
+            manager.Update(0f);
+            Assert.Single(collisions);
         }
 
         private static PhysicsBody Circle(Vector2 location, int radius)

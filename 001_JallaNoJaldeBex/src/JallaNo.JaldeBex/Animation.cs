@@ -101,6 +101,7 @@ namespace JallaNo.JaldeBex
         public void Rest()
         {
             Index = 0;
+            Finished = false;
         }
     }
 }

@@ -48,7 +48,7 @@ namespace LantaNo.PhysicsEngine
                 first.Velocity *= first.LinearDampening;//set our dampening on our velocity
                 if (!first.IgnoreAllCollisions)
                 {
-                    if (first.Torque > 0)
+                    if (first.Torque != 0)
                         first.AngularVelocity += first.Torque * (1 / first.RotationalResistance) * elapsedTime;
                     first.Rotation += first.AngularVelocity * elapsedTime;
 
@@ -60,17 +60,14 @@ namespace LantaNo.PhysicsEngine
                         {
                             if (first != second)
                             {
-                                if (potentialCollisions.ContainsKey(second))
-                                {
-                                    if (potentialCollisions[second].Contains(first))
-                                        continue;
-                                    else
-                                        potentialCollisions[second].Add(first);
-                                }
+                                if (potentialCollisions.ContainsKey(second) && potentialCollisions[second].Contains(first))
+                                    continue;
+                                if (potentialCollisions.ContainsKey(first))
+                                    potentialCollisions[first].Add(second);
                                 else
                                 {
-                                    potentialCollisions.Add(second, new List<PhysicsBody>());
-                                    potentialCollisions[second].Add(first);
+                                    potentialCollisions.Add(first, new List<PhysicsBody>());
+                                    potentialCollisions[first].Add(second);
                                 }
 
                                 bool yes = false;
@@ -156,7 +153,7 @@ namespace LantaNo.PhysicsEngine
 
             //Calculate the information needed for the resolution of the physics
             float dotRelativeVelocity = (Vector2.Dot(manifold.B.Velocity - manifold.A.Velocity, manifold.normal));
-            if (dotRelativeVelocity > 0 && manifold.A.Mass != 0 && manifold.B.Mass != 0)
+            if (dotRelativeVelocity > 0)
             {
                 return;
             }
@@ -251,9 +248,9 @@ namespace LantaNo.PhysicsEngine
                 // Push interesection point
                 float alpha = d1 / (d1 - d2);
                 if (sp == 0)
-                    face2.PointA = face2.PointA + alpha * (face2.PointB - face2.PointA);
+                    face2.PointA = face.PointA + alpha * (face.PointB - face.PointA);
                 else
-                    face2.PointB = face2.PointB + alpha * (face2.PointB - face2.PointA);
+                    face2.PointB = face.PointA + alpha * (face.PointB - face.PointA);
 
                 sp++;
             }

@@ -57,9 +57,22 @@ namespace JallaNo.JaldeBex.GUI
                 if(Elements[a].Name == name)
                 {
                     Elements.RemoveAt(a);
+                    //the elements after it move up one place, and so do the links to them
+                    foreach (Element element in Elements)
+                    {
+                        element.IndexRef = IndexAfterRemoving(element.IndexRef, a);
+                        element.SiblingUp = IndexAfterRemoving(element.SiblingUp, a);
+                        element.SiblingDown = IndexAfterRemoving(element.SiblingDown, a);
+                        element.SiblingLeft = IndexAfterRemoving(element.SiblingLeft, a);
+                        element.SiblingRight = IndexAfterRemoving(element.SiblingRight, a);
+                    }
                     return;
                 }
             }
+        }
+        private static int IndexAfterRemoving(int index, int removed)
+        {
+            return index == removed ? -1 : index > removed ? index - 1 : index;
         }
         public void AddSibling(string elementName, string sibName, Direction direction)
         {

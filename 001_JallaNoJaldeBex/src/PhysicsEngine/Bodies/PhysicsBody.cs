@@ -142,6 +142,7 @@ namespace LantaNo.PhysicsEngine.Bodies
         {//used to generate Circular collision layers
             this.BodyType = BodyType.Circle;
             Location = location;
+            Rotation = 0f;//its polygons stand unrotated until the first update turns them
             Velocity = Vector2.Zero;
             CollisionLayers = new List<int>();
             Polygons = new List<Polygon>();
@@ -206,15 +207,15 @@ namespace LantaNo.PhysicsEngine.Bodies
 
                 for (int i = 0; i < x.Vertex.Count; i++)
                 {
+                    //This is to determine the biggest radius
+                    if (Math.Abs((float)Convert.ToDouble(x.Vertex[i].X) * scale) > largest)
+                        largest = (int)Math.Abs((float)Convert.ToDouble(x.Vertex[i].X) * scale);
+                    if (Math.Abs((float)Convert.ToDouble(x.Vertex[i].Y) * scale) > largest)
+                        largest = (int)Math.Abs((float)Convert.ToDouble(x.Vertex[i].Y) * scale);
+
                     if ((i + 1) < x.Vertex.Count)
                     {
                         Face face = new Face();
-
-                        //This is to determine the biggest radius
-                        if (Math.Abs((float)Convert.ToDouble(x.Vertex[i].X) * scale) > largest)
-                            largest = (int)Math.Abs((float)Convert.ToDouble(x.Vertex[i].X) * scale);
-                        if (Math.Abs((float)Convert.ToDouble(x.Vertex[i].Y) * scale) > largest)
-                            largest = (int)Math.Abs((float)Convert.ToDouble(x.Vertex[i].Y) * scale);
 
                         face.PointA = new Vector2((float)Convert.ToDouble(x.Vertex[i].X), (float)Convert.ToDouble(x.Vertex[i].Y)) * scale;
                         //Store our polygons vertices for Furthest Point calculations

@@ -10,8 +10,8 @@ namespace JaldeBex.GUI.Controls
 			: base(name, screenRef, new Vector2(1), widthMultiplier, heightMultiplier)
 		{
 			Image = image;
-			width = (int)image.Size.X;
-			height = (int)image.Size.Y;
+			width = (int)(image.Size.X * widthMultiplier);
+			height = (int)(image.Size.Y * heightMultiplier);
 			Selectable = false;
 		}
 	}

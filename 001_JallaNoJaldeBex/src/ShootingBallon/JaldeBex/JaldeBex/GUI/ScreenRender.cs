@@ -8,6 +8,7 @@ namespace JallaNo.JaldeBex.GUI
     private TexturePackerLoader.SpriteRender spriteRender { get; set; }
     private float WidthMultiplier { get; set; }
     private float HeightMultiplier { get; set; }
+    private Microsoft.Xna.Framework.Graphics.Texture2D DebugPixel { get; set; }
 
     public ScreenRender(Microsoft.Xna.Framework.Graphics.GraphicsDevice gd,
       JallaNo.JaldeBex.Content.IContentCache content, float widthMultiplier, float heightMultiplier)
@@ -101,7 +102,7 @@ namespace JallaNo.JaldeBex.GUI
     public void DrawDebugPoint(Microsoft.Xna.Framework.Vector2 position, Microsoft.Xna.Framework.Color color,
       Microsoft.Xna.Framework.Graphics.SpriteBatch sb)
     {
-      var temp = new Microsoft.Xna.Framework.Graphics.Texture2D(Graphics, 1, 1);
+      var temp = DebugPixel ??= new Microsoft.Xna.Framework.Graphics.Texture2D(Graphics, 1, 1);
       temp.SetData(new[] {Microsoft.Xna.Framework.Color.White});
       sb.Draw(temp, position, color);
     }
@@ -109,7 +110,7 @@ namespace JallaNo.JaldeBex.GUI
     public void DrawDebugRectangle(Microsoft.Xna.Framework.Rectangle rectangle, Microsoft.Xna.Framework.Color color,
       Microsoft.Xna.Framework.Graphics.SpriteBatch sb)
     {
-      var temp = new Microsoft.Xna.Framework.Graphics.Texture2D(Graphics, 1, 1);
+      var temp = DebugPixel ??= new Microsoft.Xna.Framework.Graphics.Texture2D(Graphics, 1, 1);
       temp.SetData(new[] {Microsoft.Xna.Framework.Color.White});
       sb.Draw(temp, new Microsoft.Xna.Framework.Rectangle(rectangle.Left, rectangle.Top, rectangle.Width, 2), color);
       sb.Draw(temp, new Microsoft.Xna.Framework.Rectangle(rectangle.Left, rectangle.Bottom, rectangle.Width, 2),

@@ -7,8 +7,9 @@ namespace JallaNo.JaldeBex.GUI.Controls
     public Image(string name, Microsoft.Xna.Framework.Vector2 pos, TexturePackerLoader.SpriteFrame image, Screen screenRef, float widthMultiplier, float heightMultiplier) : base(name, screenRef, new Microsoft.Xna.Framework.Vector2(1), widthMultiplier, heightMultiplier)
     {
       Image = image;
-      width = (int)image.Size.X;
-      height = (int)image.Size.Y;
+      width = (int)(image.Size.X * widthMultiplier);
+      height = (int)(image.Size.Y * heightMultiplier);
+      Position = pos;
     }
   }
 }

@@ -64,7 +64,7 @@ namespace JallaNo.JaldeBex.GUI.Controls
         {
           if (currentKey == Keys.Back || currentKey == Keys.Enter)
           {
-            return;
+            continue;
           }
           bool isNewKey = true;
           foreach (Keys previousKey in keysPressedPreviously)
@@ -79,6 +79,7 @@ namespace JallaNo.JaldeBex.GUI.Controls
             switch (currentKey)
             {
               case Keys.None:
+              case Keys.Escape:
               case Keys.Tab:
               case Keys.Pause:
               case Keys.CapsLock:
