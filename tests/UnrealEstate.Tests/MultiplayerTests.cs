@@ -290,6 +290,29 @@ namespace UnrealEstate.Tests
                 "the Troll Bridge on both tables", 30);
             Assert.Equal(Table(firstMain), Table(secondMain));
             Assert.Equal(5, trollMain.LocalPlayer.Score);
+
+            // the Troll Bridge comes again, as a resend does when its ack was lost: it is acked again, not played again
+            var otherMain = trollMain == firstMain ? secondMain : firstMain;
+            trollMain.WaitingForAcksFrom.Add(otherMain.LocalPlayer.ID.ToString());
+            troll.PhotonHandler.RaiseEventToOthers(UnrealEstate_Android.PhotonNetworking.Events.TrollBridgeActivated,
+                trollMain.CardPlayedMessages.Values.Single(m => m.CardId == trollBridge).ToMessage(), true);
+            RunUntil(host, second, () => trollMain.WaitingForAcksFrom.Count == 0, "the ack of the resent Troll Bridge", 10);
+            Assert.Equal(Table(firstMain), Table(secondMain));
+        });
+
+        [Fact]
+        public void CreateAndJoinRoomLeavesTheClientInTheRoomItMade() => WithServerAndFirstGame((server, home, host) =>
+        {
+            var handler = (UnrealEstate.Networking.PhotonHandler)host.UnrealEstate.PhotonHandler;
+            Assert.True(handler.CallConnect());
+            var deadline = DateTime.Now.AddSeconds(10);
+            while (handler.State != ExitGames.Client.Photon.LoadBalancing.ClientState.ConnectedToMaster && DateTime.Now < deadline)
+                handler.Update();
+
+            Assert.True(handler.CreateAndJoinRoom(null, 2));
+            while (!handler.InRoom() && DateTime.Now < deadline)
+                handler.Update();
+            Assert.Equal(1, handler.TotalPlayersInRoom());
         });
 
         [Fact]

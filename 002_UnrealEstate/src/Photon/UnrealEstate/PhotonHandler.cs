@@ -49,8 +49,7 @@ namespace UnrealEstate.Networking
 
         public bool CreateAndJoinRoom(string roomName, byte maxPlayers)
         {
-            return CreateRoom(roomName, maxPlayers) &&
-            JoinRandomRoom(maxPlayers);
+            return CreateRoom(roomName, maxPlayers); // creating a room joins it
         }
         
         public bool JoinRandomRoom(byte maxPlayers)
@@ -220,7 +219,10 @@ namespace UnrealEstate.Networking
                         return;
 
                     if (((MainGame)game.GameScreen).CardPlayedMessages.ContainsKey(cardGuid))
+                    {   // a resend of a Troll Bridge already applied: only acked again
+                        RaiseEventToOthers(94, new Ack(((MainGame)game.GameScreen).LocalPlayer.ID.ToString(), cardGuid).ToMessage(), true);
                         return;
+                    }
 
                     CardPlayed card = new CardPlayed(witnessGuid,content[2], cardGuid);
                     ((MainGame)game.GameScreen).CardPlayedMessages.Add(cardGuid, card);
