@@ -315,6 +315,50 @@ namespace UnrealEstate.Tests
             Assert.Equal(1, handler.TotalPlayersInRoom());
         });
 
+        // A player whose every random choice is the highest it can make
+        private class HighestChoice : Random
+        {
+            protected override double Sample() => 0.99;
+        }
+
+        [Fact]
+        public void AnOgreTentWhosePlayerLeavesIsFinishedByTheAiWithTheCardTheScrapPileScores() => WithServerAndFirstGame((server, home, host) =>
+        {
+            var first = host.UnrealEstate;
+            var second = StartTwoPlayerGame(host, home);
+            var firstMain = (MainGame)first.GameScreen;
+            var secondMain = (MainGame)second.GameScreen;
+            var (leaver, stayer) = firstMain.PlayerTurnQueue.Peek() == firstMain.LocalPlayer ? (first, second) : (second, first);
+            var leaverMain = (MainGame)leaver.GameScreen;
+            var stayerMain = (MainGame)stayer.GameScreen;
+
+            // on both tables the leaver holds an Ogre Tent and the scrap pile scores only the middle of three board cards
+            var ogreTent = leaverMain.Table.Piles.Values.SelectMany(p => p.getAllCardsAsList()).First(c => c.Name == "OgreTent").CardId;
+            var buildings = leaverMain.Table.Piles.Values.Where(p => p.Name == "Deck").SelectMany(p => p.getAllCardsAsList())
+                .Where(c => !c.MetaData.ContainsKey("Special")).GroupBy(c => c.Name).Where(g => g.Count() >= 2).Take(3).ToArray();
+            var board = buildings.Select(g => g.First().CardId).ToArray();
+            foreach (var main in new[] { firstMain, secondMain })
+            {
+                main.Table.GetPile("PropBoard").ClearPile();
+                main.Table.GetPile("Scrap").ClearPile();
+                Move(main, main.PlayerIndexer.GetPlayerById(leaverMain.LocalPlayer.ID).handReference.Name, ogreTent);
+                Move(main, "PropBoard", board);
+                foreach (var id in board)
+                    CardById(main, id).FrontFacing = true; // face up, as the deal lays them
+                Move(main, "Scrap", buildings[1].Last().CardId);
+            }
+            var leaverOnStayersTable = stayerMain.PlayerIndexer.GetPlayerById(leaverMain.LocalPlayer.ID);
+            leaverOnStayersTable.rand = new HighestChoice();
+
+            GameDriver.Click(leaver, CardById(leaverMain, ogreTent));
+            RunUntil(host, second, () => stayerMain.GamesState == GameStates.OgreTent
+                && stayerMain.GameStateProcessor.subState == SubStates.WaitForPlayerToPullFromProp, "the Ogre Tent on the other table");
+            leaver.PhotonHandler.LeaveRoom();
+            RunUntil(host, stayer == second ? second : null, () => stayerMain.GamesState != GameStates.OgreTent, "the AI to finish the Ogre Tent", 60);
+            Assert.Equal(new[] { board[0], board[2] }, stayerMain.Table.GetPile("PropBoard").getAllCardsAsList().Select(c => c.CardId).Where(id => id != ogreTent));
+            Assert.True(leaverOnStayersTable.Score > 0);
+        });
+
         [Fact]
         public void ClientAloneLeavesItsRoomAfterThirtySeconds() => WithServerAndFirstGame((server, home, host) =>
         {

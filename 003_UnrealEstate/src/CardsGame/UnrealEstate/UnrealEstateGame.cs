@@ -405,7 +405,7 @@ namespace UnrealEstate
             //check if there is a new gesture
             //collect all gestures in current frame
             TouchPanel.EnabledGestures = GestureType.Tap;
-            TouchPanel.EnabledGestures = GestureType.FreeDrag;
+            TouchPanel.EnabledGestures |= GestureType.FreeDrag;
             while (TouchPanel.IsGestureAvailable)
             {
                 CurrentGestures.Add(TouchPanel.ReadGesture());

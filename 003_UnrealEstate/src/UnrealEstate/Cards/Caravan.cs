@@ -13,7 +13,7 @@ namespace UnrealEstate.Cards
             this.MetaData.Add("Special", string.Empty);
             this.MetaData.Add("Value", "0");
             this.MetaData.Add("Cards", "2");
-            this.Name = "Airship";
+            this.Name = "Caravan";
             this.CardId = this.Name + idNumber;
         }
     }

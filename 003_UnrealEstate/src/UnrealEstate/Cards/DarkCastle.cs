@@ -13,7 +13,7 @@ namespace UnrealEstate.Cards
             this.MetaData.Add("Special", "When dealt onto the proposal board, discard the entire scrap pile.");
             this.MetaData.Add("Value", "0");
             this.MetaData.Add("Cards", "2");
-            this.Name = "Dark Caslte";
+            this.Name = "Dark Castle";
             this.CardId = this.Name + idNumber;
         }
     }

@@ -215,7 +215,7 @@ namespace UnrealEstate.Screens
                     case MainMenuState.AcceleratingLeft:
                         {
                             // Accelerate and then switch.
-                            velocityMultiplier += 0.1f * (time.ElapsedGameTime.Milliseconds / 1000f);
+                            velocityMultiplier += 0.01f * (time.ElapsedGameTime.Milliseconds / 1000f);
                             if (velocityMultiplier > 1)
                                 State = MainMenuState.MovingLeft;
 

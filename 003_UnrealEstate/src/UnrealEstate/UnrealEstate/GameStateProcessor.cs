@@ -1121,7 +1121,7 @@ namespace UnrealEstate
             switch (((MainGame)Game.GameScreen).GameType)
             {
                 case GameType.TwoPlayer:
-                    AddPlayer(Game.PlayerName, PlayerType.Local, new Vector2(UnrealEstateGame.ViewportWidth / 2f, UnrealEstateGame.ViewportHeight - heightOffSet * Game.HeightMultiplier),
+                    AddPlayer(Game.PlayerName, PlayerType.Local, new Vector2(UnrealEstateGame.ViewportWidth / 2f, UnrealEstateGame.ViewportHeight - heightOffSet),
                         playerRotation, 0);
                     playerRotation = playerRotation + 3.1416f;
 
@@ -1129,7 +1129,7 @@ namespace UnrealEstate
                         playerRotation, 0, Guid.NewGuid());
                     break;
                 case GameType.ThreePlayer:
-                    AddPlayer(Game.PlayerName, PlayerType.Local, new Vector2(UnrealEstateGame.ViewportWidth / 2f, UnrealEstateGame.ViewportHeight - heightOffSet * Game.HeightMultiplier),
+                    AddPlayer(Game.PlayerName, PlayerType.Local, new Vector2(UnrealEstateGame.ViewportWidth / 2f, UnrealEstateGame.ViewportHeight - heightOffSet),
                         playerRotation, 0);
                     playerRotation = playerRotation + 1.5708f;
                     AddPlayer(AIPlayers[randomAIPlayerOrder[0]], PlayerType.AI, new Vector2(-100 * Game.WidthMultiplier, UnrealEstateGame.ViewportHeight / 2f),
@@ -1140,7 +1140,7 @@ namespace UnrealEstate
                     break;
                 case GameType.FourPlayer:
 
-                    AddPlayer(Game.PlayerName, PlayerType.Local, new Vector2(UnrealEstateGame.ViewportWidth / 2f, UnrealEstateGame.ViewportHeight - heightOffSet * Game.HeightMultiplier),
+                    AddPlayer(Game.PlayerName, PlayerType.Local, new Vector2(UnrealEstateGame.ViewportWidth / 2f, UnrealEstateGame.ViewportHeight - heightOffSet),
                         playerRotation, 0);
                     playerRotation = playerRotation + 1.5708f;
                     AddPlayer(AIPlayers[randomAIPlayerOrder[0]], PlayerType.AI, new Vector2(-100 * Game.WidthMultiplier, UnrealEstateGame.ViewportHeight / 2f),
@@ -1605,7 +1605,7 @@ namespace UnrealEstate
                                 ((MainGame)Game.GameScreen).WarnSelectHand = true;
                                 if(((MainGame)Game.GameScreen).Multiplayer)
                                 {
-                                    if(timer.AddMilliseconds(10000) < DateTime.Now)
+                                    if(timer.AddMilliseconds(10000) < DateTime.Now && ((MainGame)Game.GameScreen).Players.Any(p => p.ID != ((MainGame)Game.GameScreen).CurrentPlayer.ID && p.handReference.Cards.Count > 0))
                                     {
                                         int num = player.rand.Next(0, ((MainGame)Game.GameScreen).Players.Count);
                                         while (((MainGame)Game.GameScreen).Players[num].ID == ((MainGame)Game.GameScreen).CurrentPlayer.ID
@@ -2590,7 +2590,7 @@ namespace UnrealEstate
                 && Game.PhotonHandler.TotalPlayersInRoom() >= maxPlayer)
             {
                 ((MainGame)Game.GameScreen).LocalPlayer = AddPlayer(Game.PlayerName, PlayerType.Local, new Vector2(UnrealEstateGame.ViewportWidth / 2f,
-                                    UnrealEstateGame.ViewportHeight - heightOffSet * Game.HeightMultiplier), 0,
+                                    UnrealEstateGame.ViewportHeight - heightOffSet), 0,
                                     ((MainGame)Game.GameScreen).PhotonHandler.LocalPlayerId());
 
                 UnrealEstate_Android.Networking.Messages.PlayerDeclaration pd
@@ -2784,7 +2784,7 @@ namespace UnrealEstate
             if (((MainGame)Game.GameScreen).Players.Count == 0)
             {
                 AddPlayer(((MainGame)Game.GameScreen).LocalPlayer.Name, PlayerType.Local, new Vector2(UnrealEstateGame.ViewportWidth / 2f,
-                        UnrealEstateGame.ViewportHeight - heightOffSet * Game.HeightMultiplier), 0,
+                        UnrealEstateGame.ViewportHeight - heightOffSet), 0,
                         ((MainGame)Game.GameScreen).PhotonHandler.LocalPlayerId(), id);
             }
             ((MainGame)Game.GameScreen).Players.Clear();
@@ -2851,7 +2851,8 @@ namespace UnrealEstate
                 {
                     player = new Player(name, photonId, Guid.Parse(Game.Configs.GetValue("PlayerID")), type);
                 }
-                player = new Player(name, photonId, type);
+                else
+                    player = new Player(name, photonId, type);
             }
             else
             {

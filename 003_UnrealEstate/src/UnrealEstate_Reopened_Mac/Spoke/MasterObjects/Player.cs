@@ -269,7 +269,7 @@ namespace JallaNo.Spoke.MasterObjects
                                         }
                                     }
 
-                                    if (((MainGame)game.GameScreen).Players.Count > 2 && candidateValue < this.possibleScoreThreshold && ((MainGame)game.GameScreen).RoundCount > this.scoringRound)
+                                    if (((MainGame)game.GameScreen).Players.Count > 2 && currentScore < this.possibleScoreThreshold && ((MainGame)game.GameScreen).RoundCount > this.scoringRound)
                                     {
                                         selectedCard = null;
                                         currentScore = 0;
@@ -526,8 +526,6 @@ namespace JallaNo.Spoke.MasterObjects
                             if (selectedCard == null)
                             {
                                 selectedCard = card;
-
-                                break;
                             }
                             else
                             {
@@ -586,8 +584,6 @@ namespace JallaNo.Spoke.MasterObjects
                                 if (selectedCard == null)
                                 {
                                     selectedCard = card;
-
-                                    break;
                                 }
                                 else
                                 {
@@ -660,9 +656,10 @@ namespace JallaNo.Spoke.MasterObjects
                 {
                     if (sp.Cards.ContainsKey(card.Name))
                     {
-                        Card selectedCard = op.Cards[rand.Next(0, op.Cards.Count)];
+                        Card selectedCard = card;
                         selectedCard.Selected = true;
                         selectedCard.ParentPile.OnClick(game, this.ID, card);
+                        return false;
                     }
                 }
                 return false;

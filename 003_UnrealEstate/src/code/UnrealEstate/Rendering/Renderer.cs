@@ -123,7 +123,7 @@ namespace JallaNo.Spoke.Rendering
                 }
                 if (gameScreen.GameType == GameType.TwoPlayer)
                 {
-                    fieldBatch.DrawString(Font, leftName, new Vector2(UnrealEstateGame.ViewportWidth / 2 - Font.MeasureString(leftName).X / 2, 75f * Game.HeightMultiplier), Color.Black,0f, Vector2.Zero, new Vector2(1f * Game.WidthMultiplier, 1f * Game.HeightMultiplier), SpriteEffects.None, 0.0f);
+                    fieldBatch.DrawString(Font, leftName, new Vector2(UnrealEstateGame.ViewportWidth / 2 - (Font.MeasureString(leftName).X * Game.WidthMultiplier) / 2, 75f * Game.HeightMultiplier), Color.Black,0f, Vector2.Zero, new Vector2(1f * Game.WidthMultiplier, 1f * Game.HeightMultiplier), SpriteEffects.None, 0.0f);
                 }
                 else
                 {

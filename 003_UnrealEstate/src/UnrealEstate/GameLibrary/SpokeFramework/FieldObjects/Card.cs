@@ -359,7 +359,7 @@ namespace JallaNo.Spoke.FieldObjects
             //change the position by the velocity number
             if (Velocity != Vector2.Zero)
             {
-                Position += Velocity * (gameTime.ElapsedGameTime.Milliseconds / 1000f) * new Vector2(WidthMultiplier, HeightMultiplier); 
+                Position += Velocity * (float)gameTime.ElapsedGameTime.TotalSeconds * new Vector2(WidthMultiplier, HeightMultiplier); 
             }
             else if (CardAnimationState == AnimationState.None && Selected)
             {//if selected then draw up

@@ -296,10 +296,10 @@ namespace JallaNo.Spoke.FieldObjects {
 
                                 return;
                             }
-                        } else {
-                            main.PauseInput = false;
+                            return;
                         }
                     }
+                    main.PauseInput = false;
 
                 } else {
                     main.PauseInput = false;
