@@ -17,6 +17,8 @@ namespace JallaNo.JaldeBex.GUI
       GUIBatch = new Microsoft.Xna.Framework.Graphics.SpriteBatch(Graphics);
       Content = content;
       spriteRender = new TexturePackerLoader.SpriteRender(GUIBatch);
+      DebugPixel = new Microsoft.Xna.Framework.Graphics.Texture2D(Graphics, 1, 1);
+      DebugPixel.SetData(new[] {Microsoft.Xna.Framework.Color.White});
       WidthMultiplier = widthMultiplier;
       HeightMultiplier = heightMultiplier;
     }
@@ -102,16 +104,14 @@ namespace JallaNo.JaldeBex.GUI
     public void DrawDebugPoint(Microsoft.Xna.Framework.Vector2 position, Microsoft.Xna.Framework.Color color,
       Microsoft.Xna.Framework.Graphics.SpriteBatch sb)
     {
-      var temp = DebugPixel ??= new Microsoft.Xna.Framework.Graphics.Texture2D(Graphics, 1, 1);
-      temp.SetData(new[] {Microsoft.Xna.Framework.Color.White});
+      var temp = DebugPixel;
       sb.Draw(temp, position, color);
     }
 
     public void DrawDebugRectangle(Microsoft.Xna.Framework.Rectangle rectangle, Microsoft.Xna.Framework.Color color,
       Microsoft.Xna.Framework.Graphics.SpriteBatch sb)
     {
-      var temp = DebugPixel ??= new Microsoft.Xna.Framework.Graphics.Texture2D(Graphics, 1, 1);
-      temp.SetData(new[] {Microsoft.Xna.Framework.Color.White});
+      var temp = DebugPixel;
       sb.Draw(temp, new Microsoft.Xna.Framework.Rectangle(rectangle.Left, rectangle.Top, rectangle.Width, 2), color);
       sb.Draw(temp, new Microsoft.Xna.Framework.Rectangle(rectangle.Left, rectangle.Bottom, rectangle.Width, 2),
         color);
