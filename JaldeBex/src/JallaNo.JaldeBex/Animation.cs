@@ -98,7 +98,7 @@ namespace JallaNo.JaldeBex
             }
             return null;
         }
-        public void Rest()
+        public void Reset()
         {
             Index = 0;
             Finished = false;

@@ -70,19 +70,19 @@ namespace LantaNo.PhysicsEngine
                                     potentialCollisions[first].Add(second);
                                 }
 
-                                bool yes = false;
+                                bool monitorsLayer = false;
                                 foreach (int layer in first.CollisionLayers)
                                 {
                                     if (layer == second.MyCollisionLayer)
                                     {
-                                        yes = true;
+                                        monitorsLayer = true;
                                         break;
                                     }
-                                    else if (yes)
+                                    else if (monitorsLayer)
                                         break;
                                 }
                                 //Check if we should check our collisions for this entity has a collision layer of this particular layiner
-                                if (yes)
+                                if (monitorsLayer)
                                 {
                                     if (first.BodyType == BodyType.Circle && second.BodyType == BodyType.Circle)
                                     {

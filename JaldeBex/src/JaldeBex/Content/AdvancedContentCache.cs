@@ -46,9 +46,9 @@ namespace JaldeBex.Content
             Physics.Add(key, physicsFileReader.ReadPhysicsConfig(physicsConfigFile));
         }
 
-        public Animation Animation(string key, Guid enitiyID)
+        public Animation Animation(string key, Guid entityID)
         {//This method retrieves the animation for the passed in entity and key
-            return Animations.Animation(key, enitiyID);
+            return Animations.Animation(key, entityID);
         }
 
         public Bodydef PhysicsBodydef(string key)
