@@ -7,8 +7,7 @@ namespace JaldeBex.MathUtils
     {
         public static float GetDistanceBetweenPoints(Point A, Point B)
         {
-            var totalDist = A - B;
-            return (totalDist).ToVector2().Length();
+            return (A - B).ToVector2().Length();
         }
     }
 }

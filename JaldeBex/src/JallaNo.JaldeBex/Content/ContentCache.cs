@@ -92,7 +92,7 @@ namespace JallaNo.JaldeBex.Content
             {
                 return Sheets[key];
             }
-            else if (AllowDirectFrameRetrieval && Frames.ContainsKey(key) && Frames.ContainsKey(key))
+            else if (AllowDirectFrameRetrieval && Frames.ContainsKey(key))
             {
                 return Sheets[Frames[key].Sheet].Sprite(Frames[key].CellName);
             }

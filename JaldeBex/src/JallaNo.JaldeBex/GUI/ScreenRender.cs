@@ -104,19 +104,17 @@ namespace JallaNo.JaldeBex.GUI
     public void DrawDebugPoint(Microsoft.Xna.Framework.Vector2 position, Microsoft.Xna.Framework.Color color,
       Microsoft.Xna.Framework.Graphics.SpriteBatch sb)
     {
-      var temp = DebugPixel;
-      sb.Draw(temp, position, color);
+      sb.Draw(DebugPixel, position, color);
     }
 
     public void DrawDebugRectangle(Microsoft.Xna.Framework.Rectangle rectangle, Microsoft.Xna.Framework.Color color,
       Microsoft.Xna.Framework.Graphics.SpriteBatch sb)
     {
-      var temp = DebugPixel;
-      sb.Draw(temp, new Microsoft.Xna.Framework.Rectangle(rectangle.Left, rectangle.Top, rectangle.Width, 2), color);
-      sb.Draw(temp, new Microsoft.Xna.Framework.Rectangle(rectangle.Left, rectangle.Bottom, rectangle.Width, 2),
+      sb.Draw(DebugPixel, new Microsoft.Xna.Framework.Rectangle(rectangle.Left, rectangle.Top, rectangle.Width, 2), color);
+      sb.Draw(DebugPixel, new Microsoft.Xna.Framework.Rectangle(rectangle.Left, rectangle.Bottom, rectangle.Width, 2),
         color);
-      sb.Draw(temp, new Microsoft.Xna.Framework.Rectangle(rectangle.Left, rectangle.Top, 2, rectangle.Height), color);
-      sb.Draw(temp, new Microsoft.Xna.Framework.Rectangle(rectangle.Right, rectangle.Top, 2, rectangle.Height + 1),
+      sb.Draw(DebugPixel, new Microsoft.Xna.Framework.Rectangle(rectangle.Left, rectangle.Top, 2, rectangle.Height), color);
+      sb.Draw(DebugPixel, new Microsoft.Xna.Framework.Rectangle(rectangle.Right, rectangle.Top, 2, rectangle.Height + 1),
         color);
     }
   }

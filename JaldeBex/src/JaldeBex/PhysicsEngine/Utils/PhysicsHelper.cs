@@ -24,8 +24,7 @@ namespace JaldeBex.PhysicsEngine.Utils
             entity.Body.LinearDampening = (float)Convert.ToDouble(configDef.Bodies.Body.Fixture.LinearDampening);
             if (configDef.Bodies.Body.Fixture.AnchorPoint != null)
             {
-                Vector2 start = Vector2.Zero;
-                start = new Vector2((float)Convert.ToDouble(configDef.Bodies.Body.Width), (float)Convert.ToDouble(configDef.Bodies.Body.Height));
+                Vector2 start = new Vector2((float)Convert.ToDouble(configDef.Bodies.Body.Width), (float)Convert.ToDouble(configDef.Bodies.Body.Height));
                 start = start / 2;
                 entity.Body.AnchorPoint = ((new Vector2((float)Convert.ToDouble(configDef.Bodies.Body.Fixture.AnchorPoint.RelX), (float)Convert.ToDouble(configDef.Bodies.Body.Fixture.AnchorPoint.RelY))) - start) * entity.Scale;
             }
@@ -49,8 +48,7 @@ namespace JaldeBex.PhysicsEngine.Utils
         {
             if (configDef.Bodies.Body.Fixture.AnchorPoint != null)
             {
-                Vector2 start = Vector2.Zero;
-                start = new Vector2((float)Convert.ToDouble(configDef.Bodies.Body.Width), (float)Convert.ToDouble(configDef.Bodies.Body.Height));
+                Vector2 start = new Vector2((float)Convert.ToDouble(configDef.Bodies.Body.Width), (float)Convert.ToDouble(configDef.Bodies.Body.Height));
                 start = start / 2;
                 entity.Body.AnchorPoint = ((new Vector2((float)Convert.ToDouble(configDef.Bodies.Body.Fixture.AnchorPoint.RelX), (float)Convert.ToDouble(configDef.Bodies.Body.Fixture.AnchorPoint.RelY))) - start) * entity.Scale;
             }

@@ -12,7 +12,7 @@ namespace JaldeBex.Rendering.Helpers
 
                 if (this.ElementAt(i).Layer < entity.Layer)
                 {
-                    this.Insert(i++, entity);
+                    this.Insert(i, entity);
                     return;
                 }
             }
