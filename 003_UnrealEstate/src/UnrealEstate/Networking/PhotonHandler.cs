@@ -17,7 +17,7 @@ namespace UnrealEstate.Networking
     {
         private UnrealEstateGame game;
         public string appId { get; set; }
-        public byte EventDataKey = 245;
+        public byte EventDataKey = ParameterCode.Data;
         public System.Collections.Queue MessageQueue { get; set; }
 
         public PhotonHandler(UnrealEstateGame game) : base(ConnectionProtocol.Udp)
@@ -202,11 +202,11 @@ namespace UnrealEstate.Networking
 
             switch (eventCode)
             {
-                case 99:
+                case (byte)MessageTypes.CardPlayedTrollBridge:
                     List<string> content;
                     object eventData;
                     if (photonEvent.Parameters == null ||
-                        !((Dictionary<byte, object>)photonEvent.Parameters).TryGetValue(this.EventDataKey, out eventData) ||
+                        !photonEvent.Parameters.TryGetValue(this.EventDataKey, out eventData) ||
                         eventData == null)
                         return;
                     content = eventData.ToString().Split(',').ToList();
@@ -220,15 +220,13 @@ namespace UnrealEstate.Networking
 
                     if (((MainGame)game.GameScreen).CardPlayedMessages.ContainsKey(cardGuid))
                     {   // a resend of a Troll Bridge already applied: only acked again
-                        RaiseEventToOthers(94, new Ack(((MainGame)game.GameScreen).LocalPlayer.ID.ToString(), cardGuid).ToMessage(), true);
+                        RaiseEventToOthers((byte)MessageTypes.Ack, new Ack(((MainGame)game.GameScreen).LocalPlayer.ID.ToString(), cardGuid).ToMessage(), true);
                         return;
                     }
 
                     CardPlayed card = new CardPlayed(witnessGuid,content[2], cardGuid);
                     ((MainGame)game.GameScreen).CardPlayedMessages.Add(cardGuid, card);
 
-                    string cardName = content[2];
-                    GroupedPile discardPile = (GroupedPile)((MainGame)game.GameScreen).Table.Piles["Scrap"];
                     JallaNo.Spoke.MasterObjects.Player whoWitnessedIt = ((MainGame)game.GameScreen).PlayerIndexer.GetPlayerById(witnessGuid);
                     ((MainGame)game.GameScreen).GameStateProcessor.InterruptingPlayer = whoWitnessedIt;
                     
@@ -238,7 +236,7 @@ namespace UnrealEstate.Networking
                         ((MainGame)game.GameScreen).GamesState = GameStates.TrollBridge;
                     ((MainGame)game.GameScreen).GameStateProcessor.subState = SubStates.SetCardAnimation;
                     ((MainGame)game.GameScreen).DebugText = "Player - " + content[1] + "Resolved their turn";
-                    RaiseEventToOthers(94, new Ack(((MainGame)game.GameScreen).LocalPlayer.ID.ToString(), cardGuid).ToMessage(), true);
+                    RaiseEventToOthers((byte)MessageTypes.Ack, new Ack(((MainGame)game.GameScreen).LocalPlayer.ID.ToString(), cardGuid).ToMessage(), true);
                     break;
 
 
@@ -247,13 +245,13 @@ namespace UnrealEstate.Networking
                     int actorNr = (int)photonEvent[ParameterCode.ActorNr];
                     ExitGames.Client.Photon.LoadBalancing.Player photon_target = this.CurrentRoom.Players[actorNr];
 
-                    foreach(JallaNo.Spoke.MasterObjects.Player merk in ((MainGame)game.GameScreen).Players)
+                    foreach(JallaNo.Spoke.MasterObjects.Player player in ((MainGame)game.GameScreen).Players)
                     {
-                        if(merk.PhotonId == photon_target.ID)
+                        if(player.PhotonId == photon_target.ID)
                         {
-                            ((MainGame)game.GameScreen).AddAiTakeOverScreen(merk.Name);
-                            merk.Name = "(AI)" + merk.Name;
-                            merk.Type = PlayerType.AI;
+                            ((MainGame)game.GameScreen).AddAiTakeOverScreen(player.Name);
+                            player.Name = "(AI)" + player.Name;
+                            player.Type = PlayerType.AI;
                         }
                     }
                     break;
