@@ -715,7 +715,7 @@ namespace UnrealEstate
                         if (((MainGame)Game.GameScreen).CurrentPlayer.ID == ((MainGame)Game.GameScreen).LocalPlayer.ID
                         && ((MainGame)Game.GameScreen).Multiplayer)
                         {
-                            ((MainGame)Game.GameScreen).PhotonHandler.RaiseEventToOthers(103, "", true);
+                            ((MainGame)Game.GameScreen).PhotonHandler.RaiseEventToOthers((byte)UnrealEstate_Android.Networking.Messages.MessageTypes.NoPlay, "", true);
                         }
                     }
                     break;
@@ -1080,7 +1080,7 @@ namespace UnrealEstate
                             ((MainGame)Game.GameScreen).resendTimes++;
                             UnrealEstate_Android.Networking.Messages.PlayAgain pAgain
                                 = new UnrealEstate_Android.Networking.Messages.PlayAgain(((MainGame)Game.GameScreen).LocalPlayer.ID, true);
-                            ((MainGame)Game.GameScreen).PhotonHandler.RaiseEventToOthers(102, pAgain.ToMessage(), true);
+                            ((MainGame)Game.GameScreen).PhotonHandler.RaiseEventToOthers((byte)UnrealEstate_Android.Networking.Messages.MessageTypes.PlayAgain, pAgain.ToMessage(), true);
                             ((MainGame)Game.GameScreen).HasResent = true;
                         }
                         else
@@ -1088,7 +1088,7 @@ namespace UnrealEstate
 
                             ((MainGame)Game.GameScreen).LastResend = System.DateTime.Now;
                             ((MainGame)Game.GameScreen).resendTimes++;
-                            ((MainGame)Game.GameScreen).PhotonHandler.RaiseEventToOthers(92, ((MainGame)Game.GameScreen).CardPlayedMessages[((MainGame)Game.GameScreen).LastMessageIdSent].ToMessage(), true);
+                            ((MainGame)Game.GameScreen).PhotonHandler.RaiseEventToOthers((byte)UnrealEstate_Android.Networking.Messages.MessageTypes.CardPlayed, ((MainGame)Game.GameScreen).CardPlayedMessages[((MainGame)Game.GameScreen).LastMessageIdSent].ToMessage(), true);
                             ((MainGame)Game.GameScreen).HasResent = true;
                         }
                     }
@@ -2597,7 +2597,7 @@ namespace UnrealEstate
                     = new UnrealEstate_Android.Networking.Messages.PlayerDeclaration(((MainGame)Game.GameScreen).LocalPlayer.ID,
                     Game.PlayerName, ((MainGame)Game.GameScreen).PhotonHandler.LocalPlayerId());
                 ((MainGame)Game.GameScreen).PlayerDeclarations.Add(pd);
-                ((MainGame)Game.GameScreen).PhotonHandler.RaiseEventToOthers(91, pd.ToMessage(), true);
+                ((MainGame)Game.GameScreen).PhotonHandler.RaiseEventToOthers((byte)UnrealEstate_Android.Networking.Messages.MessageTypes.PlayerDeclaration, pd.ToMessage(), true);
                 ((MainGame)Game.GameScreen).GamesState = GameStates.WaitForPlayerDeclarations;
             }
             else
@@ -2664,7 +2664,7 @@ namespace UnrealEstate
                         debugText = debugText + "," + guid.ToString();
                     }
 
-                    ((MainGame)Game.GameScreen).PhotonHandler.RaiseEventToOthers(93, seedMessage, true);
+                    ((MainGame)Game.GameScreen).PhotonHandler.RaiseEventToOthers((byte)UnrealEstate_Android.Networking.Messages.MessageTypes.InitGame, seedMessage, true);
 
 
 
@@ -2720,7 +2720,7 @@ namespace UnrealEstate
                         debugText = debugText + "," + guid.ToString();
                     }
 
-                    ((MainGame)Game.GameScreen).PhotonHandler.RaiseEventToOthers(93, seedMessage, true);
+                    ((MainGame)Game.GameScreen).PhotonHandler.RaiseEventToOthers((byte)UnrealEstate_Android.Networking.Messages.MessageTypes.InitGame, seedMessage, true);
 
 
 

@@ -78,7 +78,7 @@ namespace UnrealEstate.Screens
             if (((MainGame)Game.GameScreen).CurrentPlayer.ID == ((MainGame)Game.GameScreen).LocalPlayer.ID &&
                 ((MainGame)Game.GameScreen).Multiplayer)
             {
-                ((MainGame)Game.GameScreen).PhotonHandler.RaiseEventToOthers(103, "", true);
+                ((MainGame)Game.GameScreen).PhotonHandler.RaiseEventToOthers((byte)UnrealEstate_Android.Networking.Messages.MessageTypes.NoPlay, "", true);
             }
         }
     }

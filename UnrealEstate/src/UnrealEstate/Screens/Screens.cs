@@ -438,7 +438,7 @@ namespace UnrealEstate.Screens
                 if (((MainGame)Game.GameScreen).Multiplayer)
                 {
                     PlayAgain message = new PlayAgain(((MainGame)Game.GameScreen).LocalPlayer.ID, true);
-                    ((MainGame)Game.GameScreen).PhotonHandler.RaiseEventToOthers(102, message.ToMessage(), true);
+                    ((MainGame)Game.GameScreen).PhotonHandler.RaiseEventToOthers((byte)MessageTypes.PlayAgain, message.ToMessage(), true);
                     ((MainGame)Game.GameScreen).GamesState = GameStates.WaitingForAcks;
                 }
 
@@ -456,7 +456,7 @@ namespace UnrealEstate.Screens
             if (((MainGame)Game.GameScreen).Multiplayer)
             {
                 PlayAgain message = new PlayAgain(((MainGame)Game.GameScreen).LocalPlayer.ID, false);
-                ((MainGame)Game.GameScreen).PhotonHandler.RaiseEventToOthers(102, message.ToMessage(), true);
+                ((MainGame)Game.GameScreen).PhotonHandler.RaiseEventToOthers((byte)MessageTypes.PlayAgain, message.ToMessage(), true);
                 ((MainGame)Game.GameScreen).PhotonHandler.LeaveRoom();
             }
 
