@@ -2001,7 +2001,7 @@ namespace UnrealEstate
                         {
                             if (card1.Selected)
                             {
-                                card1.Destination = new Vector2((float)(UnrealEstateGame.ViewportWidth / 2), (float)(UnrealEstateGame.ViewportHeight / 2));
+                                card1.Destination = new Vector2(UnrealEstateGame.ViewportWidth / 2, UnrealEstateGame.ViewportHeight / 2);
                                 Matrix rotation3 = Matrix.CreateRotationZ(VectorMath.AngleBetweenTwoVectors(card1.Position, card1.Destination));
                                 Vector2 Velocity = Vector2.Transform(new Vector2(-550, 0), rotation3);
                                 card1.Velocity = Velocity;
@@ -2029,7 +2029,7 @@ namespace UnrealEstate
                         {
                             if (card1.Selected)
                             {
-                                card1.Destination = new Vector2((float)(UnrealEstateGame.ViewportWidth / 2), (float)(UnrealEstateGame.ViewportHeight / 2));
+                                card1.Destination = new Vector2(UnrealEstateGame.ViewportWidth / 2, UnrealEstateGame.ViewportHeight / 2);
                                 Matrix rotation3 = Matrix.CreateRotationZ(VectorMath.AngleBetweenTwoVectors(card1.Position, card1.Destination));
                                 Vector2 Velocity = Vector2.Transform(new Vector2(-550, 0), rotation3);
                                 card1.Velocity = Velocity;
@@ -2044,7 +2044,7 @@ namespace UnrealEstate
                         {
                             if (card1.Selected)
                             {
-                                card1.Destination = new Vector2((float)(UnrealEstateGame.ViewportWidth / 2), (float)(UnrealEstateGame.ViewportHeight / 2));
+                                card1.Destination = new Vector2(UnrealEstateGame.ViewportWidth / 2, UnrealEstateGame.ViewportHeight / 2);
                                 Matrix rotation3 = Matrix.CreateRotationZ(VectorMath.AngleBetweenTwoVectors(card1.Position, card1.Destination));
                                 Vector2 Velocity = Vector2.Transform(new Vector2(-550, 0), rotation3);
                                 card1.Velocity = Velocity;

@@ -111,7 +111,7 @@ namespace JallaNo.Spoke.FieldObjects {
 
                 if (card.ParentPile.Name == "PropBoard" && card.CardAnimationState == Card.AnimationState.None) {
                     card.FrontFacing = this.FrontFacing;//FAIRYHOUSECHECK
-                    card.Position = new Vector2(Position.X + ((float)(67.5f) * card.WidthMultiplier) + CardOffset * offsetIndex, Position.Y + ((float)(95)*card.HeightMultiplier));
+                    card.Position = new Vector2(Position.X + (67.5f * card.WidthMultiplier) + CardOffset * offsetIndex, Position.Y + (95 * card.HeightMultiplier));
                     card.StartingPosition = card.Position;
                     
                     offsetIndex++;
@@ -120,25 +120,25 @@ namespace JallaNo.Spoke.FieldObjects {
                     card.FrontFacing = this.FrontFacing;//FAIRYHOUSECHECK
                     if (card.Rotation == 1.5708f) {
 
-                        card.Position = new Vector2(Position.X + ((float)(67.5f) * card.WidthMultiplier), Position.Y - centerOffSet + (CardOffset * offsetIndex));
+                        card.Position = new Vector2(Position.X + (67.5f * card.WidthMultiplier), Position.Y - centerOffSet + (CardOffset * offsetIndex));
 
                     } else if (card.Rotation == 3.1416f) {
 
-                        card.Position = new Vector2(Position.X + centerOffSet - (CardOffset * offsetIndex), Position.Y + ((float)(95) * card.HeightMultiplier));
+                        card.Position = new Vector2(Position.X + centerOffSet - (CardOffset * offsetIndex), Position.Y + (95 * card.HeightMultiplier));
 
 
                     } else if (card.Rotation == 4.7124f) {
 
-                        card.Position = new Vector2(Position.X + ((float)(67.5f) * card.WidthMultiplier), Position.Y + centerOffSet - (CardOffset * offsetIndex));
+                        card.Position = new Vector2(Position.X + (67.5f * card.WidthMultiplier), Position.Y + centerOffSet - (CardOffset * offsetIndex));
 
 
                     } else {
                         if (cards.Count > 5) {
                             int newCount = cards.Count - 1;
                             CardOffset = (int)(DefaultOffset * 0.8f);
-                            centerOffSet = ((float)CardOffset * (float)newCount) / 2f;
+                            centerOffSet = ((float)CardOffset * newCount) / 2f;
                         }
-                        card.Position = new Vector2(Position.X          - centerOffSet + (CardOffset * offsetIndex), Position.Y + ((float)(95) * card.HeightMultiplier));
+                        card.Position = new Vector2(Position.X          - centerOffSet + (CardOffset * offsetIndex), Position.Y + (95 * card.HeightMultiplier));
                     }
 
                     card.StartingPosition = card.Position;
@@ -160,7 +160,7 @@ namespace JallaNo.Spoke.FieldObjects {
         /// <returns>centerOffset</returns>
         private float getHandCenter(List<Card> cards, float multiplier) {
             int cardCount = cards.Count - 1;
-            float centerOffSet = ((float)(CardOffset) * (float)(cardCount)) / 2f;
+            float centerOffSet = ((float)CardOffset * cardCount) / 2f;
 
             return centerOffSet;
         }
