@@ -98,9 +98,9 @@ namespace UnrealEstate.Screens
 
 
 
-                Button Button_B = AddElement<Button>(new Button("B", new Vector2(UnrealEstateGame.ViewportWidth / 2, UnrealEstateGame.ViewportHeight - (75f * Game.HeightMultiplier)), Game.Renderer.ReturnCache().Texture<SpriteFrame>("KeyboardButtonLarge"), this, new Vector2(2), Game.WidthMultiplier, Game.HeightMultiplier));
+                Button Button_Space = AddElement<Button>(new Button("B", new Vector2(UnrealEstateGame.ViewportWidth / 2, UnrealEstateGame.ViewportHeight - (75f * Game.HeightMultiplier)), Game.Renderer.ReturnCache().Texture<SpriteFrame>("KeyboardButtonLarge"), this, new Vector2(2), Game.WidthMultiplier, Game.HeightMultiplier));
                 this.Space_Text = this.AddElement<TextLabel>(new TextLabel("Space", "SPACE", "Debug", new Point((int)((UnrealEstateGame.ViewportWidth / 2) - (70f * Game.WidthMultiplier)), (int)(UnrealEstateGame.ViewportHeight - (102f * Game.HeightMultiplier))), Color.Black, this, new Vector2(1.5f), Game.WidthMultiplier, Game.HeightMultiplier));
-                Button_B.Interact += new EventHandler(Space_Interact);
+                Button_Space.Interact += new EventHandler(Space_Interact);
 
 
                 Button Button_ShiftR = AddElement<Button>(new Button("ShiftRight", new Vector2((UnrealEstateGame.ViewportWidth / 2) + (365f * Game.WidthMultiplier), UnrealEstateGame.ViewportHeight - (180f * Game.HeightMultiplier)), Game.Renderer.ReturnCache().Texture<SpriteFrame>("KeyboardButtonMedium"), this, new Vector2(2), Game.WidthMultiplier, Game.HeightMultiplier));
@@ -114,15 +114,15 @@ namespace UnrealEstate.Screens
 
 
 
-                Button Button_A = AddElement<Button>(new Button("B", new Vector2(UnrealEstateGame.ViewportWidth / 2 , UnrealEstateGame.ViewportHeight - (180f * Game.HeightMultiplier)), Game.Renderer.ReturnCache().Texture<SpriteFrame>("KeyboardButtonSmall"), this, new Vector2(2), Game.WidthMultiplier, Game.HeightMultiplier));
+                Button Button_B = AddElement<Button>(new Button("B", new Vector2(UnrealEstateGame.ViewportWidth / 2 , UnrealEstateGame.ViewportHeight - (180f * Game.HeightMultiplier)), Game.Renderer.ReturnCache().Texture<SpriteFrame>("KeyboardButtonSmall"), this, new Vector2(2), Game.WidthMultiplier, Game.HeightMultiplier));
                 this.B_Text = this.AddElement<TextLabel>(new TextLabel("B", "b", "Debug", new Point((int)((UnrealEstateGame.ViewportWidth / 2 )-(17f * Game.WidthMultiplier)), (int)((UnrealEstateGame.ViewportHeight - (207f * Game.HeightMultiplier)))), Color.Black, this, new Vector2(1.5f), Game.WidthMultiplier, Game.HeightMultiplier));
-                Button_A.Interact += new EventHandler(B_Interact);
+                Button_B.Interact += new EventHandler(B_Interact);
 
 
 
-                Button Button_B2 = AddElement<Button>(new Button("V", new Vector2((UnrealEstateGame.ViewportWidth / 2) - (105f * Game.WidthMultiplier), UnrealEstateGame.ViewportHeight - (180f * Game.HeightMultiplier)), Game.Renderer.ReturnCache().Texture<SpriteFrame>("KeyboardButtonSmall"), this, new Vector2(2), Game.WidthMultiplier, Game.HeightMultiplier));
+                Button Button_V = AddElement<Button>(new Button("V", new Vector2((UnrealEstateGame.ViewportWidth / 2) - (105f * Game.WidthMultiplier), UnrealEstateGame.ViewportHeight - (180f * Game.HeightMultiplier)), Game.Renderer.ReturnCache().Texture<SpriteFrame>("KeyboardButtonSmall"), this, new Vector2(2), Game.WidthMultiplier, Game.HeightMultiplier));
                 this.V_Text = this.AddElement<TextLabel>(new TextLabel("V", "v", "Debug", new Point((int)((UnrealEstateGame.ViewportWidth / 2) - (125f * Game.WidthMultiplier)), (int)((UnrealEstateGame.ViewportHeight - (207f * Game.HeightMultiplier)))), Color.Black, this, new Vector2(1.5f), Game.WidthMultiplier, Game.HeightMultiplier));
-                Button_B2.Interact += new EventHandler(V_Interact);
+                Button_V.Interact += new EventHandler(V_Interact);
 
 
 
@@ -159,9 +159,9 @@ namespace UnrealEstate.Screens
                 Button Button_S = AddElement<Button>(new Button("S", new Vector2((UnrealEstateGame.ViewportWidth / 2) - (365f * Game.WidthMultiplier), UnrealEstateGame.ViewportHeight - (285f * Game.HeightMultiplier)), Game.Renderer.ReturnCache().Texture<SpriteFrame>("KeyboardButtonSmall"), this, new Vector2(2), Game.WidthMultiplier, Game.HeightMultiplier));
                 this.S_Text = this.AddElement<TextLabel>(new TextLabel("S", "s", "Debug", new Point((int)((UnrealEstateGame.ViewportWidth / 2) - (385f * Game.WidthMultiplier)), (int)((UnrealEstateGame.ViewportHeight - (312f * Game.HeightMultiplier)))), Color.Black, this, new Vector2(1.5f), Game.WidthMultiplier, Game.HeightMultiplier));
                 Button_S.Interact += new EventHandler(S_Interact);
-                                Button Button_A2 = AddElement<Button>(new Button("A", new Vector2((UnrealEstateGame.ViewportWidth / 2) - (470f * Game.WidthMultiplier), UnrealEstateGame.ViewportHeight - (285f * Game.HeightMultiplier)), Game.Renderer.ReturnCache().Texture<SpriteFrame>("KeyboardButtonSmall"), this, new Vector2(2), Game.WidthMultiplier, Game.HeightMultiplier));
+                                Button Button_A = AddElement<Button>(new Button("A", new Vector2((UnrealEstateGame.ViewportWidth / 2) - (470f * Game.WidthMultiplier), UnrealEstateGame.ViewportHeight - (285f * Game.HeightMultiplier)), Game.Renderer.ReturnCache().Texture<SpriteFrame>("KeyboardButtonSmall"), this, new Vector2(2), Game.WidthMultiplier, Game.HeightMultiplier));
                 this.A_Text = this.AddElement<TextLabel>(new TextLabel("A", "a", "Debug", new Point((int)((UnrealEstateGame.ViewportWidth / 2) - (490f * Game.WidthMultiplier)), (int)((UnrealEstateGame.ViewportHeight - (312f * Game.HeightMultiplier)))), Color.Black, this, new Vector2(1.5f), Game.WidthMultiplier, Game.HeightMultiplier));
-                Button_A2.Interact += new EventHandler(A_Interact);
+                Button_A.Interact += new EventHandler(A_Interact);
                 Button Button_H = AddElement<Button>(new Button("H", new Vector2((UnrealEstateGame.ViewportWidth / 2) + (55f * Game.WidthMultiplier), UnrealEstateGame.ViewportHeight - (285f * Game.HeightMultiplier)), Game.Renderer.ReturnCache().Texture<SpriteFrame>("KeyboardButtonSmall"), this, new Vector2(2), Game.WidthMultiplier, Game.HeightMultiplier));
                 this.H_Text = this.AddElement<TextLabel>(new TextLabel("H", "h", "Debug", new Point((int)((UnrealEstateGame.ViewportWidth / 2) + (35f * Game.WidthMultiplier)), (int)((UnrealEstateGame.ViewportHeight - (312f * Game.HeightMultiplier)))), Color.Black, this, new Vector2(1.5f), Game.WidthMultiplier, Game.HeightMultiplier));
                 Button_H.Interact += new EventHandler(H_Interact);
