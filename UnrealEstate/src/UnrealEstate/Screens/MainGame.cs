@@ -316,7 +316,7 @@ namespace UnrealEstate.Screens
             #region Android Update
             if ((Game.AndroidBuild || Game.IosBuild))
             {
-                if (!InputBlocked && !InputBlocked)
+                if (!InputBlocked)
                 {
                     foreach (var gesture in currentGestures)
                     {
