@@ -2364,7 +2364,7 @@ namespace UnrealEstate
                     break;
 
                 case SubStates.WaitForOtherPlayers:
-                    bool d = true;
+                    bool allDiscarded = true;
                     ((MainGame)Game.GameScreen).CanProcessPhoton = true;
                     foreach (Player p in ((MainGame)Game.GameScreen).Players)
                     {
@@ -2390,12 +2390,12 @@ namespace UnrealEstate
                                     Card discard = p.handReference.getAllCardsAsList()[p.rand.Next(0, p.handReference.getAllCardsAsList().Count)];
                                     p.handReference.RemoveCards(discard, false);
                                 }
-                                d = false;
+                                allDiscarded = false;
                                 break;
                             }
                         }
                     }
-                    if (d)
+                    if (allDiscarded)
                     {
                         subState = SubStates.CompleteStep;
                         ((MainGame)Game.GameScreen).PauseInput = true;

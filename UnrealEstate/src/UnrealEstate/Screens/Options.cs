@@ -267,22 +267,22 @@ namespace UnrealEstate.Screens
 
         public void ExitGame_Interact(object sender, EventArgs e)
         {
-            List<JallaNo.JaldeBex.GUI.Screen> i = new List<JallaNo.JaldeBex.GUI.Screen>();
+            List<JallaNo.JaldeBex.GUI.Screen> screens = new List<JallaNo.JaldeBex.GUI.Screen>();
 
             foreach (JallaNo.JaldeBex.GUI.Screen s in Game.Screens.GetScreenList())
             {
-                i.Add(s);
+                screens.Add(s);
             }
 
-            for (int a = 0; a < i.Count; a++)
+            for (int a = 0; a < screens.Count; a++)
             {
-                if (i[a].Name != "Options")
+                if (screens[a].Name != "Options")
                 {
-                    Game.Screens.RemoveScreen(i[a].Name);
+                    Game.Screens.RemoveScreen(screens[a].Name);
                 }
             }
             
-            i.Clear();
+            screens.Clear();
       
             Game.Screens.AddScreen(new MainMenu("MainMenu", Game), true);
             setupRegularButtons();
