@@ -184,7 +184,7 @@ namespace UnrealEstate.Tests
         });
 
         [Fact]
-        public void AClientThatLeavesIsPlayedByTheAiAndALostServerEndsTheGame() => WithServerAndFirstGame((server, home, host) =>
+        public void AClientThatLeavesIsPlayedByTheAiAndALostServerEndsTheGameAndTheWaitInTheLobby() => WithServerAndFirstGame((server, home, host) =>
         {
             var first = host.UnrealEstate;
             var firstMain = (MainGame)first.GameScreen;
@@ -203,6 +203,16 @@ namespace UnrealEstate.Tests
             server.Dispose();
             RunUntil(host, null, () => first.Screens.GetScreen("Disconnect") != null, "the lost connection");
             Assert.NotNull(first.Screens.GetScreen("MainMenu"));
+
+            // a server lost while the player waits in its room ends the wait the same way, with no lobby panel left
+            GameDriver.Press(first.Screens.GetScreen("Disconnect"), "OK");
+            using (StartServer())
+            {
+                ChooseMultiplayer(first);
+                RunUntil(host, null, () => ((MainGame)first.GameScreen).GamesState == GameStates.WaitForOtherPlayers, "the room");
+            }
+            RunUntil(host, null, () => first.Screens.GetScreen("Disconnect") != null, "the connection lost in the lobby");
+            Assert.Null(first.Screens.GetScreen("Lobby"));
         });
 
         // Moves the cards with these ids into the pile, as the same move on every table

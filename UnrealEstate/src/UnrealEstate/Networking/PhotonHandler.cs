@@ -87,6 +87,7 @@ namespace UnrealEstate.Networking
             {
                 case StatusCode.TimeoutDisconnect:
                     (game.Screens.GetScreen("MainGame") as MainGame).Exit = true;
+                    game.Screens.RemoveScreen("Lobby");
                     game.Screens.AddScreen(new Disconnect("Disconnect", game), true);
                     game.Screens.AddScreen(new MainMenu("MainMenu", game), true);
 
